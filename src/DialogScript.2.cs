@@ -26,7 +26,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
     UnityEngine.Texture2D bmpQuote;
     UnityEngine.Texture2D bmpHighscore;
 
-    int mission_nr = 99;
+    public int mission_nr = 99;
     string[] mission_file;
     object mission_count;
     string mission_modus = System.String.Empty;
@@ -76,7 +76,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
     string info_zeile;
 
-    bool has_focus = false;
+    public bool has_focus = false;
 
     UnityEngine.GameObject[] portal;
     bool winPortale = false;

@@ -10,35 +10,35 @@ using UnityScript.Lang;
 [System.Serializable]
 public class MissionData : MonoBehaviour
 {
-	private string[] main_mission_name;
+	public string[] main_mission_name;
 
-	private int[] main_mission_mquote;
+	public int[] main_mission_mquote;
 
-	private int[] sp1;
+	public int[] sp1;
 
-	private int[] sp2;
+	public int[] sp2;
 
-	private int[] sp3;
+	public int[] sp3;
 
-	private int[] sp4;
+	public int[] sp4;
 
-	private string[] main_mission_datei;
+	public string[] main_mission_datei;
 
-	private string[] main_mission_skybox;
+	public string[] main_mission_skybox;
 
-	private string[] main_mission_horizont;
+	public string[] main_mission_horizont;
 
-	private string[] main_mission_sound;
+	public string[] main_mission_sound;
 
-	private string[] main_mission_text;
+	public string[] main_mission_text;
 
-	private object mission_anzahl;
+	public object mission_anzahl;
 
 	private string[] data;
 
-	private int build;
+	public int build;
 
-	private string version;
+	public string version;
 
 	public MissionData()
 	{
