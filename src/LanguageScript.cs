@@ -16,7 +16,7 @@ int lang_anzahl;
 // *** Dependend on config file 
 // *** - only one language shown / multi_language -> player can change default with variable sel_langauge
 bool multi_language;  
-bool lang_menue;
+public bool lang_menue;
 
 
 public LanguageScript()
@@ -65,6 +65,7 @@ public void Get_ConfigSprache()
       if (SFen[0] == "multi")
       	{
       	multi_language = true;
+      	lang_menue = true;
        	Debug.Log ("*** multi");
       	}
 		
