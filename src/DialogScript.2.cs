@@ -63,8 +63,8 @@ public class DialogScript : UnityEngine.MonoBehaviour
     int hinweis_hspunkte = 0;
 
     string[] sprengstoff_typ = new string[] {"Typ 1", "Typ 2", "Typ 3", "Typ 4"};
-    int sel_sprengstoff = 1;
-    int sel_zuendkreis = 1;
+    public int sel_sprengstoff = 1;
+    public int sel_zuendkreis = 1;
     int[] zuendkreis = new int[1000];
 
     dynamic scriptZuender;
@@ -91,7 +91,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
     UnityEngine.Vector3 save_pos_kamera;
     UnityEngine.Quaternion save_rot_kamera;
 
-    bool existReplay = false;
+    public bool existReplay = false;
 
     bool world_eintrag = true;
     bool lokal_eintrag = true;
@@ -405,7 +405,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
                 // The one-second wait before firing gives the freshly loaded state and the camera
                 // placement a frame to settle.
                 yield return new UnityEngine.WaitForSeconds(1);
-                scriptZuender.Haupt_Zuendung();
+                scriptZuender.StartCoroutine(scriptZuender.Haupt_Zuendung());
 
             }
 
@@ -423,7 +423,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
                 yield return new UnityEngine.WaitForSeconds(1);
 
-                scriptZuender.Haupt_Zuendung();
+                scriptZuender.StartCoroutine(scriptZuender.Haupt_Zuendung());
             }
 
         }
@@ -611,7 +611,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
             {
 
                 winCountdown = false;
-                scriptZuender.Haupt_Zuendung();
+                scriptZuender.StartCoroutine(scriptZuender.Haupt_Zuendung());
 
                 winZuendkasten = false;
 
@@ -1127,7 +1127,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
                     if (hinweis_hspunkte > 0 && hinweis_hsname != System.String.Empty)
                     {
                         if (lokal_eintrag) scriptHighscore.HS_Make_Eintrag("mission_" + mission_nr, hinweis_hsname, hinweis_hspunkte);
-                        if (world_eintrag) scriptHighscore.HS_WorldEintrag(mission_nr, hinweis_hsname, hinweis_hspunkte);
+                        if (world_eintrag) scriptHighscore.StartCoroutine(scriptHighscore.HS_WorldEintrag(mission_nr, hinweis_hsname, hinweis_hspunkte));
 
                     }
 
@@ -1173,7 +1173,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
     public void Video_Stop()
     {
 
-        scriptZuender.Reset_Objekte(false);
+        scriptZuender.StartCoroutine(scriptZuender.Reset_Objekte(false));
 
     }
 

@@ -14,7 +14,7 @@ public class ExplosionScript : MonoBehaviour
 
 	public bool isTruemmer = false;
 
-	private string mat;
+	public string mat;
 
 	private Shader alpha_shader;
 

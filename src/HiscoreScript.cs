@@ -14,9 +14,9 @@ public class HiscoreScript : MonoBehaviour
 
 	int hs_modus = 0;
 	
-	string[] hs_name = new string[101];
-	int[] hs_punkte = new int[101];
-	string[] hs_datum = new string[101];
+	public string[] hs_name = new string[101];
+	public int[] hs_punkte = new int[101];
+	public string[] hs_datum = new string[101];
 
 	int hs_seite = 1;
 
@@ -28,7 +28,7 @@ public class HiscoreScript : MonoBehaviour
 	object hs_eintrag_punkte;
 
 	object winHighscore;
-	bool anHighscore = false;
+	public bool anHighscore = false;
 
 	object winEintrag;
 	bool anEintrag = false;

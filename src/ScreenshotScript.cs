@@ -22,7 +22,7 @@ public class ScreenshotScript : MonoBehaviour
 
 	private float video_timer;
 
-	private bool make_screenshot;
+	public bool make_screenshot;
 
 	private int screenshot_timer;
 

@@ -59,9 +59,9 @@ public class ZuenderScript : MonoBehaviour
 // *********************************************
 
 private float timerQuote = 0.0f;
-private int quote_zerstoert = 0;		// Wieviel % zerstoert
-private int erreichte_quote = 0;		// Zusaetzliche Info falls nicht Quote erricht wird
-private int anzahl_ladung = 0;
+public int quote_zerstoert = 0;		// Wieviel % zerstoert
+public int erreichte_quote = 0;		// Zusaetzliche Info falls nicht Quote erricht wird
+public int anzahl_ladung = 0;
 
 // *********************************************
 // Zielflaeche
@@ -77,14 +77,14 @@ private int klang_nr = 0;
 
 // *********************************************
 // Mission Start
-private bool gezuendet = false;
+public bool gezuendet = false;
 private float spreng_start = 0.0f;		// Zeit im Sek. beim Start der Sprengung
 private bool mission_abgebrochen = false;
-private int mission_nr = 0;
-private string mission_name = "";
-private int mindest_quote = 0;
+public int mission_nr = 0;
+public string mission_name = "";
+public int mindest_quote = 0;
 private string mission_hs_datei = "test";
-private string mission_datei;
+public string mission_datei;
 private string mission_skybox;
 private string mission_horizont;
 
@@ -96,17 +96,17 @@ private dynamic funcDialog;
 /// Indexed 1 to 4 by explosive type, and slot 0 is unused. Filled from the mission data, or 99
 /// each.
 /// </summary>
-private int[] count_sprengstoff = new int[4 + 1];	// Vorgabe von Menge Sprengstoff lvl 1-4
+public int[] count_sprengstoff = new int[4 + 1];	// Vorgabe von Menge Sprengstoff lvl 1-4
 /// <summary>
 /// Despite the name, this holds the remaining stock per type. Reset_Sprengstoff copies
 /// count_sprengstoff into it, placing a charge takes one, and removing one gives it back.
 /// </summary>
-private int[] used_sprengstoff = new int[]{0, 0, 0, 0, 0};		// verbrauchte Sprengstoff pro Art
+public int[] used_sprengstoff = new int[]{0, 0, 0, 0, 0};		// verbrauchte Sprengstoff pro Art
     
 /// <summary>
 /// Delay in seconds for circuits 1 to 5, applied before that circuit fires. Replays overwrite it.
 /// </summary>
-private float[] zuendkreis_delay = new float[]{0.0f, 0.0f, 1.0f, 1.0f, 1.0f, 1.0f};
+public float[] zuendkreis_delay = new float[]{0.0f, 0.0f, 1.0f, 1.0f, 1.0f, 1.0f};
 /// <summary>
 /// Indexed by the charge number in the charge's name, starting at 1, so at most 999 charges fit.
 /// </summary>
@@ -153,6 +153,7 @@ private dynamic scriptLang;
         Make_SzeneObjekte();
         Setze_Sperre();
         Make_SpecialLanguage();
+        Setze_StartSpieler();
 
         material = "beton";
 
@@ -312,7 +313,7 @@ private dynamic scriptLang;
 				typ = ((dynamic)hit.transform.gameObject.GetComponent("BombenScript")).typ;
                 Destroy(hit.transform.gameObject);
                 used_sprengstoff[typ] = used_sprengstoff[typ] + 1;
-                zuendkreis[anzahl_ladung] = 0;
+                zuendkreis[int.Parse(hit.transform.name.Substring(11))] = 0;
 		    }
 
 			// Setze Ladung		    
@@ -403,7 +404,8 @@ private dynamic scriptLang;
                 {
                     if (zuendkreis[i2] == i)
     				{
-						((dynamic)ladung.GetComponent("BombenScript")).Zuende_Bombe();
+						dynamic bombe = ladung.GetComponent("BombenScript");
+						bombe.StartCoroutine(bombe.Zuende_Bombe());
     					var s_typ = ((dynamic)ladung.GetComponent("BombenScript")).typ;
     					// Only the first three charges of a circuit play a sound, which keeps one
     					// circuit from stacking many clips at once.
@@ -1588,7 +1590,7 @@ private dynamic scriptLang;
         // Horizont
         Debug.Log("Make Horizont: " + mission_horizont);
 		dynamic temp = Resources.Load("horizont/" + mission_horizont + "/1");
-		if (!temp) return;
+		if (temp == null) return;
         GameObject horizont = (GameObject)Resources.Load("horizont/hrz");
         dynamic obj = Instantiate(horizont, new Vector3(0, 0, 0), Quaternion.identity);
         obj.name = "horizont";
