@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static void Load(string name)
 		{
 			if (!levels.TryGetValue(name, out Action build)) { Console.WriteLine("Level '" + name + "' not found"); return; }
-			foreach (GameObject go in objects) Mark(go);
+			foreach (GameObject go in objects.ToList()) Mark(go);
 			objects.Clear();
 			coroutines.Clear();
 			doomed.Clear();
@@ -61,7 +61,7 @@ namespace UnityEngine
 		}
 
 		internal static Type FindType(string name) =>
-			AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t))
+			AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t))
 			?? throw new ArgumentException("no component type " + name);
 
 		internal static void AwakeAll(IEnumerable<Component> components)

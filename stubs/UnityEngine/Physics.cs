@@ -30,11 +30,12 @@ namespace UnityEngine
 			if (!isKinematic) velocity += force * (Time.fixedDeltaTime / mass);
 		}
 
+		/// <summary>Falls off with the distance from position; upwards lowers the centre for the direction only.</summary>
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards)
 		{
-			Vector3 d = transform.position - position + Vector3.up * upwards;
-			float dist = d.magnitude;
+			float dist = Vector3.Distance(transform.position, position);
 			if (dist > radius) return;
+			Vector3 d = transform.position - position + Vector3.up * upwards;
 			AddForce(d.normalized * force * (1f - dist / radius));
 		}
 
