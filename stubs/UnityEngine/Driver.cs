@@ -234,6 +234,7 @@ namespace UnityEngine
 		}
 
 		static string Value(object v) =>
+			v == null ? "null" :
 			v is Array a ? "[" + string.Join(",", a.Cast<object>().Take(12).Select(Value)) + (a.Length > 12 ? ",…" : "") + "]" :
 			v is Object o ? (ReferenceEquals(o, null) || o.destroyed ? "null" : o.name) :
 			v is Mesh m ? m.name : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture) ?? "null";

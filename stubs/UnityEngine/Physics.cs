@@ -84,17 +84,23 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center, size;
+		Vector3 c, s;
 		bool sized;
 
-		internal override Bounds LocalBounds
+		/// <summary>The box starts as large as the object's mesh, as when the engine adds it.</summary>
+		void Size()
 		{
-			get
-			{
-				if (!sized) { Bounds b = MeshBounds(gameObject, new Bounds(Vector3.zero, Vector3.one)); center = b.center; size = b.size; sized = true; }
-				return new Bounds(center, size);
-			}
+			if (sized) return;
+			Bounds b = MeshBounds(gameObject, new Bounds(Vector3.zero, Vector3.one));
+			c = b.center;
+			s = b.size;
+			sized = true;
 		}
+
+		public Vector3 center { get { Size(); return c; } set { Size(); c = value; } }
+		public Vector3 size { get { Size(); return s; } set { Size(); s = value; } }
+
+		internal override Bounds LocalBounds => new Bounds(center, size);
 	}
 
 	public class SphereCollider : Collider
