@@ -278,6 +278,7 @@ private dynamic scriptLang;
 		
 		// An empty parent name leaves the charge at the scene root.
 		if (obj_parent != string.Empty) ladung.transform.parent = GameObject.Find((string)obj_parent).transform;
+		spreng_parent[anzahl_ladung] = obj_parent;
 		pos_sprengstoff[anzahl_ladung] = new Vector3((float)px, (float)py, (float)pz);
 	  	Debug.Log("Setze_SaveLadung Load: " + typ + " : " + px + " " + py + " " + pz);
     }
