@@ -88,8 +88,8 @@ public class DialogScript : UnityEngine.MonoBehaviour
     UnityEngine.Vector3 save_pos_spieler;
     UnityEngine.Quaternion save_rot_spieler;
 
-    UnityEngine.Vector3 save_pos_kamera;
-    UnityEngine.Quaternion save_rot_kamera;
+    static UnityEngine.Vector3 save_pos_kamera;
+    static UnityEngine.Quaternion save_rot_kamera;
 
     public bool existReplay = false;
 
