@@ -147,19 +147,24 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A real HTTP GET; HttpClient follows the http_proxy setting.</summary>
+	/// <summary>A real HTTP GET through the http_proxy setting as it is when the request is made.</summary>
 	public sealed class WWW
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<byte[]> task;
 		string err;
 
 		public WWW(string url)
 		{
-			task = client.GetByteArrayAsync(url);
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
+			var handler = new HttpClientHandler();
+			if (!string.IsNullOrEmpty(proxy)) handler.Proxy = new System.Net.WebProxy(proxy);
+			task = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) }.GetByteArrayAsync(url);
 		}
 
 		public bool isDone => task.IsCompleted;
+
+		/// <summary>A coroutine that yields the request waits for it without game time passing.</summary>
+		internal bool Wait() { ((IAsyncResult)task).AsyncWaitHandle.WaitOne(); return true; }
 		public byte[] bytes => Result() ?? new byte[0];
 		public string data => System.Text.Encoding.UTF8.GetString(bytes);
 		public string error { get { Result(); return err; } }

@@ -197,7 +197,7 @@ namespace UnityEngine
 
 		internal bool Ready =>
 			waitFor is WaitForSeconds ? Time.time >= waitUntil - 1e-4f :
-			waitFor is WWW www ? www.isDone :
+			waitFor is WWW www ? www.Wait() :
 			waitFor is Coroutine c ? c.done : true;
 	}
 
