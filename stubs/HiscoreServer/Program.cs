@@ -1,6 +1,6 @@
 // Stand-in for the game's world highscore server (the real one can't be had).
 // Speaks the protocol of src/HiscoreScript.cs (HS_WorldRead / HS_WorldEintrag).
-// Usage: dotnet run --project stubs/HiscoreServer -- PORT
+// Usage: dotnet run --project stubs/HiscoreServer -- PORT   (0: a free port, printed at start)
 // Listens on 127.0.0.1:PORT only. The game reaches it as an HTTP proxy, so request lines may be
 // absolute-form ("GET http://host/path?q HTTP/1.1") or origin-form ("GET /path?q HTTP/1.1");
 // host and path are ignored, only the query string matters.
@@ -32,7 +32,7 @@ class HiscoreServer
 		}
 		TcpListener listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
-		Console.WriteLine("HiscoreServer (world highscore stand-in) on 127.0.0.1:" + port);
+		Console.WriteLine("HiscoreServer (world highscore stand-in) on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
 		while (true)
 		{
 			TcpClient client = listener.AcceptTcpClient();
