@@ -21,6 +21,7 @@ public abstract class Play : IDisposable
 		Directory.SetCurrentDirectory(dir);
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Console.SetOut(log);
+		PlayerPrefs.DeleteAll();
 		Levels.Register();
 	}
 

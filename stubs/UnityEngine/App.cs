@@ -117,6 +117,12 @@ namespace UnityEngine
 		public static void SetString(string key, string value) => Set(key, value);
 		public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
 
+		public static void DeleteAll()
+		{
+			prefs = new Dictionary<string, string>();
+			File.Delete(FileName);
+		}
+
 		/// <summary>Forgets the loaded values, so that the file is read again.</summary>
 		internal static void Reload() => prefs = null;
 	}
