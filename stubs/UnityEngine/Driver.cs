@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static void Load(string name)
 		{
 			if (!levels.TryGetValue(name, out Action build)) { Console.WriteLine("Level '" + name + "' not found"); return; }
-			foreach (GameObject go in objects) Mark(go);
+			foreach (GameObject go in objects.ToList()) Mark(go);
 			objects.Clear();
 			coroutines.Clear();
 			doomed.Clear();
