@@ -83,17 +83,19 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center, size;
+		Vector3 c, s;
 		bool sized;
 
-		internal override Bounds LocalBounds
+		/// <summary>Fitted to the mesh when first used, as the engine fits a new box collider.</summary>
+		public Vector3 center { get { Fit(); return c; } set { Fit(); c = value; } }
+		public Vector3 size { get { Fit(); return s; } set { Fit(); s = value; } }
+
+		void Fit()
 		{
-			get
-			{
-				if (!sized) { Bounds b = MeshBounds(gameObject, new Bounds(Vector3.zero, Vector3.one)); center = b.center; size = b.size; sized = true; }
-				return new Bounds(center, size);
-			}
+			if (!sized) { Bounds b = MeshBounds(gameObject, new Bounds(Vector3.zero, Vector3.one)); c = b.center; s = b.size; sized = true; }
 		}
+
+		internal override Bounds LocalBounds => new Bounds(center, size);
 	}
 
 	public class SphereCollider : Collider
