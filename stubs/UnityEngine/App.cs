@@ -127,7 +127,9 @@ namespace UnityEngine
 		internal static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
 		internal static Vector3 mouse;
 
-		public static Vector3 mousePosition => new Vector3(mouse.x, Screen.height - mouse.y, 0f);
+		/// <summary>A locked cursor sits in the centre of the screen, as the engine keeps it.</summary>
+		public static Vector3 mousePosition =>
+			Screen.lockCursor ? new Vector3(Screen.width / 2, Screen.height / 2, 0f) : new Vector3(mouse.x, Screen.height - mouse.y, 0f);
 
 		public static bool GetKey(string name) => held.Contains(name);
 		public static bool GetKeyDown(string name) => down.Contains(name);
