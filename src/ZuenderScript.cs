@@ -1688,7 +1688,7 @@ private dynamic scriptLang;
 		}
 		
 		// 100% Quote erreicht, Sprengung ist fertig
-		if (quote >= 100 && Time.time > spreng_start + 3.0f)
+		if (quote >= 100 && !sprengplatz_frei && Time.time > spreng_start + 3.0f)
 		{
     		Debug.Log("****  FERTIG!!! 100% Sprengquote erreicht!");
     		Sprengung_Fertig();

@@ -143,6 +143,20 @@ public class MissionTests : Play
 	}
 
 	[Fact]
+	public void AllPartsDestroyedOpensTheResultOnce()
+	{
+		Mission();
+		Aim();
+		Shift("d");
+		foreach (Transform part in Go("spreng_objekt").transform) part.GetComponent<ExplosionScript>().isTruemmer = true;
+		Driver.Run(8);
+		Assert.Equal(100, Z.quote_zerstoert);
+		Click("OK");
+		Driver.Run(2);
+		Assert.False(Shows("Demolition finished"));
+	}
+
+	[Fact]
 	public void CareerResultRaisesTheStatusSavesTheHighlightAndGoesOn()
 	{
 		Mission();
