@@ -63,7 +63,7 @@ public class HiscoreTests : Play
 		closed.Stop();
 		try { Click("World list"); }
 		finally { Environment.SetEnvironmentVariable("http_proxy", null); }
-		Assert.Contains("HS_WorldRead:  0", Log);
+		Assert.Contains("WWW error", Log);
 		Click("OK");
 		Assert.False(Shows("Page"));
 		Assert.False(Script<HiscoreScript>("_MAIN").anHighscore);

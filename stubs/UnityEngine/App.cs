@@ -180,7 +180,12 @@ namespace UnityEngine
 		byte[] Result()
 		{
 			try { return task.Result; }
-			catch (AggregateException e) { err = e.InnerException.Message; return null; }
+			catch (AggregateException e)
+			{
+				if (err == null) Debug.Log("WWW error: " + e.InnerException.Message);
+				err = e.InnerException.Message;
+				return null;
+			}
 		}
 	}
 }
