@@ -15,7 +15,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Application
@@ -58,7 +58,7 @@ namespace UnityEngine
 
 		/// <summary>The display stand-in's modes.</summary>
 		public static Resolution[] resolutions => new[] { (640, 480), (800, 600), (1024, 768), (1280, 1024), (1920, 1080) }
-			.Select(r => new Resolution { width = r.Item1, height = r.Item2, refreshRate = 60 }).ToArray();
+			.Select(r => new Resolution { width = r.Item1, height = r.Item2 }).ToArray();
 
 		public static Resolution currentResolution => resolutions.Last();
 

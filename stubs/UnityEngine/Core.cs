@@ -215,8 +215,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 
-		public void StopAllCoroutines() => Driver.coroutines.RemoveAll(c => c.owner == this);
-
 		internal override Component CloneFor(GameObject owner)
 		{
 			MonoBehaviour c = (MonoBehaviour)base.CloneFor(owner);
@@ -224,8 +222,6 @@ namespace UnityEngine
 			return c;
 		}
 	}
-
-	public enum Space { World, Self }
 
 	public sealed class Transform : Component, IEnumerable
 	{
@@ -268,7 +264,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p)

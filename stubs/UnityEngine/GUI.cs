@@ -24,13 +24,12 @@ namespace UnityEngine
 		public TextAnchor alignment = TextAnchor.UpperLeft;
 		public GUIStyleState normal = new GUIStyleState(), onNormal = new GUIStyleState();
 		public RectOffset margin = new RectOffset(), padding = new RectOffset();
-		public int fontSize;
 	}
 
 	public class GUISkin : Object
 	{
 		public GUIStyle label = new GUIStyle(), button = new GUIStyle { alignment = TextAnchor.MiddleCenter },
-			window = new GUIStyle(), textField = new GUIStyle(), box = new GUIStyle(), toggle = new GUIStyle();
+			window = new GUIStyle(), textField = new GUIStyle();
 		public GUIStyle[] customStyles = new GUIStyle[0];
 	}
 
@@ -57,14 +56,14 @@ namespace UnityEngine
 		internal static Rect? focusedField;
 		internal static string typed;
 
-		public static Color color = Color.white, contentColor = Color.white, backgroundColor = Color.white;
+		public static Color color = Color.white, contentColor = Color.white;
 
 		public static GUISkin skin { get => current ?? defaultSkin; set => current = value; }
 
 		internal static void BeginPass()
 		{
 			current = null;
-			color = contentColor = backgroundColor = Color.white;
+			color = contentColor = Color.white;
 			offset = Vector3.zero;
 			windowTitle = null;
 		}

@@ -185,7 +185,6 @@ namespace UnityEngine
 
 	public class GUITexture : Behaviour
 	{
-		public Texture texture;
 	}
 
 	public class ParticleEmitter : Component
@@ -198,7 +197,7 @@ namespace UnityEngine
 	public class ParticleAnimator : Component
 	{
 		public Color[] colorAnimation = { Color.white, Color.white, Color.white, Color.white, Color.white };
-		public bool doesAnimateColor = true, autodestruct;
+		public bool doesAnimateColor = true;
 		public float sizeGrow, damping = 1f;
 		public Vector3 force;
 

@@ -100,16 +100,9 @@ namespace Boo.Lang.Runtime
 			switch (op)
 			{
 				case "op_Addition": return lhs is string || rhs is string ? Str(lhs) + Str(rhs) : a + b;
-				case "op_Subtraction": return a - b;
 				case "op_Multiply": return a * b;
-				case "op_Division": return a / b;
-				case "op_Modulus": return a % b;
-				case "op_LessThan": return a < b;
 				case "op_LessThanOrEqual": return a <= b;
-				case "op_GreaterThan": return a > b;
 				case "op_GreaterThanOrEqual": return a >= b;
-				case "op_Equality": return EqualityOperator(lhs, rhs);
-				case "op_Inequality": return !EqualityOperator(lhs, rhs);
 			}
 			throw new MissingMethodException("operator", op);
 		}
