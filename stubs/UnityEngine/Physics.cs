@@ -187,7 +187,7 @@ namespace UnityEngine
 			Driver.objects.Where(o => !o.destroyed).SelectMany(o => o.components.OfType<Collider>()).Where(c => !c.destroyed && c.enabled).ToList();
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) =>
-			All().Where(c => c.bounds.ClosestPoint(position) == position || Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
+			All().Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
 
 		/// <summary>The nearest collider that the ray enters; a ray that starts inside one passes through it.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hit)
