@@ -412,7 +412,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
             if (action == "highlight")
             {
 
-                object dateiname = eArray[1];
+                string dateiname = eArray[1];
 
                 scriptZuender.Load_Spielstand(dateiname);
                 // A highlight is first copied to "replay". This way the video-player action can
