@@ -421,13 +421,12 @@ public class MainMenueScript : MonoBehaviour
 		Hole_Highlights();
 	
 		// Page count rounds up: 23 highlights give 23/10 = 2 plus one for the remainder 3, so 3
-		// pages; zero highlights give 0 pages.
+		// pages; zero highlights still give one empty page, so paging stays on page 1.
 		seiteMissionMax = (int)(mission_count / 10);
-		if (mission_count % 10 > 0)
+		if (mission_count % 10 > 0 || mission_count == 0)
 			seiteMissionMax = seiteMissionMax + 1;
 	
-		// seiteMission is not reset here, so the highlight list opens on whatever page the mission
-		// list or a previous visit left.
+		seiteMission = 1;
 		selMission = 1;
 		
 		winHighlightsAn = true;
