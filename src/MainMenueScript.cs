@@ -743,6 +743,7 @@ Debug.Log("seiteMissionMax: " + seiteMissionMax);
 	// Init Beruf
 	public void Init_Beruf()
 	{
+		seiteBeruf = 1;
 		GetBerufText("beruf_1");
 
 		// GUI Modus wechseln
