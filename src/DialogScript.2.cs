@@ -558,16 +558,15 @@ public class DialogScript : UnityEngine.MonoBehaviour
                 UnityEngine.GUI.Label(new UnityEngine.Rect(xStart + (i - 1) * xBreite, 45, 50, 20), scriptZuender.zuendkreis_delay[i].ToString("f1") + " s");
 
                 // Circuit 1 gets no arrows, so its delay can only be changed outside this panel.
-                // Circuits 2 to 5 step by 0.1 s between 0 and 5. Because the steps are floats, a
-                // value can land just past a limit, for example 5.0000001 or -0.0000001. The "f1"
-                // display hides this.
+                // Circuits 2 to 5 step by 0.1 s and are clamped to 0..5, since a float step can land
+                // just past a limit.
                 if (i > 1)
                 {
 
                     if (UnityEngine.GUI.Button(new UnityEngine.Rect((xStart - 10) + (i - 1) * xBreite, 45, 20, 20), "<"))
-                        if (scriptZuender.zuendkreis_delay[i] > 0) scriptZuender.zuendkreis_delay[i] = scriptZuender.zuendkreis_delay[i] - 0.1f;
+                        if (scriptZuender.zuendkreis_delay[i] > 0) scriptZuender.zuendkreis_delay[i] = UnityEngine.Mathf.Clamp(scriptZuender.zuendkreis_delay[i] - 0.1f, 0.0f, 5.0f);
                     if (UnityEngine.GUI.Button(new UnityEngine.Rect((xStart + 40) + (i - 1) * xBreite, 45, 20, 20), ">"))
-                        if (scriptZuender.zuendkreis_delay[i] < 5.0f) scriptZuender.zuendkreis_delay[i] = scriptZuender.zuendkreis_delay[i] + 0.1f;
+                        if (scriptZuender.zuendkreis_delay[i] < 5.0f) scriptZuender.zuendkreis_delay[i] = UnityEngine.Mathf.Clamp(scriptZuender.zuendkreis_delay[i] + 0.1f, 0.0f, 5.0f);
 
                 }
 
