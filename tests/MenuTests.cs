@@ -136,10 +136,10 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void HighlightClickWritesNextActionAndLoadsTheMission()
+	public void HighlightClickWritesNextActionLoadsTheMissionAndReplaysTheSavedCharges()
 	{
 		Directory.CreateDirectory("save");
-		File.WriteAllText("save/m02_big.hil", "");
+		File.WriteAllLines("save/m02_big.hil", new[] { "zuendkreis;1;0.0;", "sprengstoff;1;1;0;1.8;-2.25;beton_front;" });
 		Start("_main_menue");
 		string level = Script<MissionData>("_MAIN").main_mission_datei[2];
 		Icon(3);
@@ -147,6 +147,33 @@ public class MenuTests : Play
 		Driver.Click(r.x + 5, r.y + 5);
 		Assert.Equal("highlight;m02_big.hil;", File.ReadAllText("save/next_action").Trim());
 		Assert.Equal((level, "highlights"), (Application.loadedLevelName, PlayerPrefs.GetString("modus")));
+		Driver.Run(0.5f);
+		Assert.Equal("beton_front", GameObject.Find("sprengstoff1").transform.parent.name);
+		Driver.Run(2f);
+		Assert.False(GameObject.Find("beton_front").renderer.enabled);
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
+	public void HighlightListOpensOnPageOneAndAnEmptyListPagesAndCancels()
+	{
+		Directory.CreateDirectory("save");
+		File.WriteAllText("save/m02_big.hil", "");
+		Start("_main_menue");
+		Icon(1);
+		Click(">");
+		Click("Cancel");
+		Icon(3);
+		Assert.True(Shows(": m02_big.hil"));
+		Click("Cancel");
+		File.Delete("save/m02_big.hil");
+		Icon(3);
+		Click("<");
+		Click(">");
+		Click("<");
+		Click("Cancel");
+		Assert.True(Shows("btn_profile"));
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
@@ -162,6 +189,10 @@ public class MenuTests : Play
 		Assert.True(Shows("PLANNING"));
 		Click("OK");
 		Assert.True(Shows("btn_profile") && !Shows("PLANNING"));
+		Icon(4);
+		Assert.False(Shows("<<"));
+		Click(">>");
+		Assert.True(Shows("PLANNING"));
 	}
 
 	[Fact]
