@@ -1,6 +1,8 @@
-// The start: registers the levels, loads the first one and runs frames on typed commands.
+// The start: registers the levels, sees that the save folder exists, loads the first level and runs
+// frames on typed commands.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 
@@ -11,6 +13,7 @@ public static class Program
 		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Levels.Register();
+		Directory.CreateDirectory("save");
 		Driver.Boot(args.Length > 0 ? args[0] : "_setup");
 		string line;
 		while (!Driver.HasQuit && (line = Console.ReadLine()) != null)
