@@ -83,7 +83,8 @@ public static class Levels
 	}
 
 	/// <summary>One layout for every mission: a small building of concrete, steel and wood parts
-	/// with one strong part, on ground, the player facing it from the start portal.</summary>
+	/// with one strong part, on ground beside a water basin, the player facing it from the start
+	/// portal. The steel beam reaches out over a low barrier; a scene object stands by.</summary>
 	static void Mission()
 	{
 		GameObject main = new GameObject("_MAIN");
@@ -101,7 +102,8 @@ public static class Levels
 		main.AddComponent<HiscoreScript>().customSkin = Skin();
 		main.AddComponent<ScreenshotScript>();
 
-		Part("Boden", null, new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200), false);
+		Part("Boden", null, new Vector3(47.5f, -0.5f, 0), new Vector3(105, 1, 200), false);
+		Part("Seegrund", null, new Vector3(-52.5f, -2.5f, 0), new Vector3(95, 1, 200), true);
 
 		GameObject player = Obj("First Person Controller", null, new Vector3(0, 1, -12));
 		player.AddComponent<SpielerScript>();
@@ -116,8 +118,9 @@ public static class Levels
 		Part("beton_front", building, new Vector3(0, 1.5f, -2), new Vector3(4, 3, 0.5f), false);
 		Part("beton_hinten", building, new Vector3(0, 1.5f, 2), new Vector3(4, 3, 0.5f), false);
 		Part("C_saeule", building, new Vector3(-1.5f, 1.5f, 0), new Vector3(1, 3, 1), false);
-		Part("stahl_traeger", building, new Vector3(0, 3.25f, 0), new Vector3(4.5f, 0.5f, 0.5f), false);
+		Part("stahl_traeger", building, new Vector3(-1, 3.25f, 0), new Vector3(6.5f, 0.5f, 0.5f), false);
 		Part("holz_dach", building, new Vector3(0, 3.75f, 0), new Vector3(4.5f, 0.5f, 4.5f), false);
+		Part("beton_sturz", building, new Vector3(0, 3.25f, -2), new Vector3(4, 0.5f, 0.5f), false);
 
 		Transform joints = Obj("joints", null, Vector3.zero).transform;
 		Part("joint", joints, new Vector3(-1.5f, 2.9f, -1.5f), new Vector3(0.2f, 0.2f, 0.2f), true).AddComponent<Rigidbody>();
@@ -131,7 +134,11 @@ public static class Levels
 		Marker("3", cameras, new Vector3(0, 0, 10), 180);
 
 		Part("zielflaeche", null, new Vector3(0, 0.01f, 0), new Vector3(12, 0.02f, 12), false);
-		Part("sperre1", null, new Vector3(0, 0, 20), new Vector3(20, 1, 0.2f), false);
+		// The barrier's collider reaches 50 up from its origin in its own scale, here 1 above ground.
+		Part("sperre1", null, new Vector3(-3.2f, 0, 0), new Vector3(0.4f, 50, 2), false).transform.localScale = new Vector3(1, 0.02f, 1);
+		// The water reaches just above the ground at the building and fills the basin beside it.
+		Part("Daylight Water", null, new Vector3(-7, -0.95f, 0), new Vector3(26, 2.1f, 12), true).collider.isTrigger = true;
+		Part("laterne", Obj("szene_objekte", null, Vector3.zero).transform, new Vector3(6, 1.5f, -6), new Vector3(0.3f, 3, 0.3f), false);
 	}
 
 	/// <summary>The components that no game level holds, each with the objects it looks up.</summary>
@@ -154,12 +161,13 @@ public static class Levels
 		Part("Box1", parts, new Vector3(10, 0.5f, 0), Vector3.one, false);
 		Part("Box2", parts, new Vector3(11, 0.5f, 0), Vector3.one, false);
 		Part("Cyl1", parts, new Vector3(12, 1, 0), new Vector3(0.5f, 2, 0.5f), false);
+		Part("stoss", parts, new Vector3(13, 1.5f, 0), Vector3.one, true).AddComponent<Rigidbody>().gameObject.AddComponent<StossScript>();
+		Part("Boden", null, new Vector3(0, -0.5f, 0), new Vector3(60, 1, 60), true);
 		GameObject points = Obj("punkte", null, Vector3.zero);
 		points.AddComponent<SaveLoadPunkteScript>();
 		points.AddComponent<VorbereitenScript>();
 
 		Obj("bewegung", null, new Vector3(-10, 0, 0)).AddComponent<BewegungScript>();
-		Obj("stoss", null, new Vector3(-10, 0, 10)).AddComponent<Rigidbody>().gameObject.AddComponent<StossScript>();
 		GameObject wave = Obj("welle", null, new Vector3(0, 0, 20));
 		wave.AddComponent<MeshRenderer>();
 		wave.AddComponent<SphereCollider>();

@@ -196,10 +196,16 @@ public class MissionHudTests : Play
 		Driver.Run(1);
 		Assert.Equal(1, Player.position.y, 2);
 
-		Driver.Boot("uebung");
-		new GameObject("Daylight Water").transform.position = new Vector3(0, 5, 0);
+		Driver.Run(0.02f);
+		Driver.Key("space");
+		Driver.Run(0.1f);
+		Assert.True(Player.position.y > 1.5f);
 		Driver.Run(1);
-		Assert.Equal(2, Player.position.y, 1);
+		Driver.Press("left");
+		Driver.Run(0.6f);
+		Driver.Lift("left");
+		Driver.Run(2);
+		Assert.InRange(Player.position.y, -0.5f, 0f);
 	}
 
 	static string Sound(int nr) => GameObject.Find("One shot audio " + nr).GetComponent<AudioSource>().clip?.name;
@@ -208,7 +214,26 @@ public class MissionHudTests : Play
 		Driver.Send(Script<ExplosionScript>(part), "OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0, -force, 0), collider = GameObject.Find(by).collider });
 
 	[Fact]
-	public void CollisionsRaiseDustCracksRubbleSoundsBarrierNoticeAndSplash()
+	public void AFreedPartFallsIntoTheWaterAndOntoTheGroundWithDustCrackAndSound()
+	{
+		Mission();
+		Driver.Key("5");
+		Driver.Click(512, 384);
+		Driver.Press("left shift");
+		Driver.Key("d");
+		Driver.Lift("left shift");
+		Driver.Run(6);
+		GameObject lintel = GameObject.Find("beton_sturz");
+		Assert.Equal(0.25f, lintel.transform.position.y, 2);
+		Assert.NotNull(GameObject.Find("beton_sturz/bomben_staubwolke"));
+		Material m = lintel.renderer.material;
+		Assert.Equal(("tex/beton_splitter", "tex/bump_map"), (m.mainTexture.name, m.GetTexture("_Detail").name));
+		Assert.Contains("AudioSource.Play sound/water", Log);
+		Assert.Contains("AudioSource.Play sound/beton", Log);
+	}
+
+	[Fact]
+	public void CollisionForceAndMaterialChooseCrackRubbleAndSound()
 	{
 		Mission();
 		Hit("C_saeule", "Boden", 3);
@@ -229,16 +254,7 @@ public class MissionHudTests : Play
 		Assert.True(Script<ExplosionScript>("stahl_traeger").isTruemmer);
 		Assert.Equal("sound/stahl", Sound(3));
 		Driver.Run(0.2f);
-		Hit("holz_dach", "sperre1", 20);
+		Hit("holz_dach", "C_saeule", 20);
 		Assert.Equal("sound/holz", Sound(4));
-		Driver.Frame();
-		Assert.True(Shows("Debris hit a protected barrier"));
-
-		GameObject water = new GameObject("Daylight Water");
-		Driver.Send(Script<ExplosionScript>("C_saeule"), "OnTriggerEnter", water.AddComponent<BoxCollider>());
-		Assert.Null(GameObject.Find("One shot audio 5"));
-		Script<ZuenderScript>("_MAIN").gezuendet = true;
-		Driver.Send(Script<ExplosionScript>("C_saeule"), "OnTriggerEnter", water.collider);
-		Assert.Equal("sound/water", Sound(5));
 	}
 }

@@ -32,7 +32,7 @@ public class MissionTests : Play
 		Driver.Frame();
 	}
 
-	/// <summary>A charge on the front wall, one jumped up to the steel beam under the wooden roof, then shift+D.</summary>
+	/// <summary>A charge on the front wall, one jumped up to its lintel under the wooden roof, then shift+D.</summary>
 	static void Blast()
 	{
 		Aim();
@@ -138,7 +138,7 @@ public class MissionTests : Play
 		Assert.NotNull(Go("t_balken"));
 		Assert.False(Shows("Demolition finished"));
 		Driver.Run(4);
-		Assert.Equal(65, Z.quote_zerstoert);
+		Assert.Equal(62, Z.quote_zerstoert);
 		Assert.True(Shows("Demolition finished"));
 	}
 
@@ -217,8 +217,9 @@ public class MissionTests : Play
 		Aim();
 		Driver.Key("tab");
 		Driver.Click(674, 718);
-		Driver.Frame();
+		Driver.Run(6);
 		Assert.Null(Go("sprengstoff1"));
+		Assert.DoesNotContain("hauptzuendung", Log);
 		Driver.Key("tab");
 		Driver.Click(50, 50);
 		Assert.Equal("_main_menue", Application.loadedLevelName);
@@ -281,11 +282,11 @@ public class MissionTests : Play
 		Aim();
 		Shift("d");
 		Driver.Run(8.5f);
-		Assert.Equal(23, Z.erreichte_quote);
-		Assert.True(Shows("23000\n100\n0\n0\n0\n22900"));
+		Assert.Equal(22, Z.erreichte_quote);
+		Assert.True(Shows("22000\n100\n0\n0\n0\n21900"));
 		Click("World list");
 		Click("OK");
-		Assert.Equal(new[] { "Ann", "22900" }, File.ReadAllLines("save/mission_1.dat")[..2]);
+		Assert.Equal(new[] { "Ann", "21900" }, File.ReadAllLines("save/mission_1.dat")[..2]);
 		Z.erreichte_quote = 49;
 		D.Update_Karriere();
 		Assert.Equal("0", Profile[1]);
@@ -298,25 +299,21 @@ public class MissionTests : Play
 	}
 
 	[Fact]
-	public void PartsOutsideTheTargetAreaOrStrikingTheBarrierFailTheMission()
+	public void PartsThrownOutOfTheTargetAreaOrStrikingTheBarrierFailTheMission()
 	{
-		Mission();
-		Aim();
+		Mission("hs_spiel");
+		Z.zuendkreis_delay[5] = 0.7f;
+		Z.Setze_SaveLadung(1, 2.25f, 3.25f, 0f, 4, "stahl_traeger");
 		Shift("d");
 		Driver.Run(4.5f);
-		Transform roof = Go("holz_dach").transform;
-		roof.position = new Vector3(20, -1, 0);
-		Driver.Run(1.1f);
-		Assert.False(Shows("target area"));
-		roof.position = new Vector3(20, 1, 0);
-		Driver.Run(1.1f);
 		Assert.True(Shows("Debris fell outside the green target area"));
 		Click("OK");
 		Driver.Frame();
 		Assert.False(Shows("target area"));
-		Collision hit = new Collision { collider = Go("sperre1").collider, relativeVelocity = new Vector3(0, 0, 20) };
-		Driver.Send(Go("beton_hinten").GetComponent<ExplosionScript>(), "OnCollisionEnter", hit);
-		Driver.Frame();
+		Z.Setze_SaveLadung(4, -1f, 1.5f, 0.5f, 1, "C_saeule");
+		Shift("d");
+		Driver.Run(2);
 		Assert.True(Shows("Debris hit a protected barrier"));
+		Assert.True(Script<ExplosionScript>("stahl_traeger").isTruemmer);
 	}
 }

@@ -36,7 +36,8 @@ public class WerkstattTests : Play
 		Assert.NotNull(b1.collider);
 		Assert.Equal(new[] { "joint1", "joint2", "joint3", "joint4" },
 			b1.GetComponents(typeof(HingeJoint)).Select(j => ((HingeJoint)j).connectedBody.name));
-		Driver.Key("z");
+		Driver.Press("z");
+		Driver.Frame();
 		Assert.Null(GameObject.Find("joint1"));
 		Assert.NotNull(GameObject.Find("joint4"));
 		Assert.False(b1.rigidbody.isKinematic);
@@ -47,13 +48,11 @@ public class WerkstattTests : Play
 	[Fact]
 	public void PLogsTheShareOfMovedPartsAndRPutsThemBack()
 	{
-		Start("werkstatt");
-		Transform box = GameObject.Find("Box1").transform;
-		box.position += new Vector3(0, 3, 0);
+		Start("werkstatt", 1);
 		Driver.Key("p");
-		Assert.Contains("Bewegte Teile 1 von 3 = 33%", Log);
+		Assert.Contains("Bewegte Teile 1 von 4 = 25%", Log);
 		Driver.Key("r");
-		Assert.Equal(new Vector3(10, 0.5f, 0), box.position);
+		Assert.Equal(new Vector3(13, 1.5f, 0), At("stoss"));
 	}
 
 	[Fact]
@@ -77,7 +76,7 @@ public class WerkstattTests : Play
 		Transform wave = GameObject.Find("welle").transform;
 		Assert.InRange(wave.localScale.x, 4.9f, 5.1f);
 		Assert.Equal(wave.localScale.x / 4, ((SphereCollider)wave.collider).radius, 4);
-		Assert.Equal(20f, GameObject.Find("stoss").rigidbody.velocity.z);
+		Assert.InRange(At("stoss").z, 8f, 10f);
 		Assert.Equal(At("wackel"), new Vector3(0, 5, -10) + SmoothRandom.GetVector3(1));
 		Driver.Press("up");
 		Driver.Run(1);

@@ -18,6 +18,7 @@ namespace UnityEngine
 		static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
 		internal static string pendingLevel;
 		internal static bool building, quit;
+		static int loads;
 		static List<GUIRecord> lastGui = new List<GUIRecord>();
 
 		/// <summary>True once Application.Quit was called.</summary>
@@ -54,6 +55,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			doomed.Clear();
 			Application.loadedLevelName = name;
+			loads++;
 			building = true;
 			try { build(); }
 			finally { building = false; }
@@ -101,13 +103,14 @@ namespace UnityEngine
 			objects.ToList().Where(o => !o.destroyed).SelectMany(o => o.components.OfType<MonoBehaviour>().ToList())
 				.Where(mb => !mb.destroyed && mb.enabled && !mb.gameObject.destroyed);
 
-		/// <summary>One frame: Start, FixedUpdate, Update, coroutines, OnGUI, then destroys and level switch.</summary>
+		/// <summary>One frame: Start, FixedUpdate, physics, Update, coroutines, OnGUI, then destroys and level switch.</summary>
 		public static void Frame()
 		{
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour mb in Live().ToList())
 				if (!mb.started) { mb.started = true; Send(mb, "Start"); }
 			foreach (MonoBehaviour mb in Live().ToList()) if (mb.started) Send(mb, "FixedUpdate");
+			Physics.Step(Time.fixedDeltaTime);
 			foreach (MonoBehaviour mb in Live().ToList()) if (mb.started) Send(mb, "Update");
 			foreach (Coroutine co in coroutines.ToList())
 			{
@@ -163,13 +166,15 @@ namespace UnityEngine
 			for (int i = 0; i < frames && !quit; i++) Frame();
 		}
 
-		/// <summary>Mouse to the GUI point (top-left origin); button down one frame, up the next.</summary>
+		/// <summary>Mouse to the GUI point (top-left origin); button down one frame, up the next. A GUI
+		/// button answers only a press that began in its level.</summary>
 		public static void Click(float x, float y)
 		{
 			Input.mouse = new Vector3(x, y);
 			Press("mouse 0");
+			int level = loads;
 			Frame();
-			GUI.clickAt = new Vector3(x, y);
+			if (loads == level) GUI.clickAt = new Vector3(x, y);
 			Lift("mouse 0");
 			Frame();
 		}
@@ -236,6 +241,7 @@ namespace UnityEngine
 		static string Value(object v) =>
 			v == null ? "null" :
 			v is Array a ? "[" + string.Join(",", a.Cast<object>().Take(12).Select(Value)) + (a.Length > 12 ? ",…" : "") + "]" :
+			v is Material mat ? mat.name + " (" + mat.shader?.name + string.Concat(mat.textures.Select(t => " " + t.Key + "=" + t.Value?.name)) + ")" :
 			v is Object o ? (ReferenceEquals(o, null) || o.destroyed ? "null" : o.name) :
 			v is Mesh m ? m.name : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture) ?? "null";
 	}

@@ -1,5 +1,6 @@
-// Stand-in for the game engine (not part of the game): bodies, colliders and joints keep their
-// values; there is no simulation. Queries work on the colliders' world bounds.
+// Stand-in for the game engine (not part of the game): bodies fall and fly on their velocity and
+// stop on the first collider they move into; no rotation, friction, bounce or joints. Queries and
+// contacts work on the colliders' world bounds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -185,6 +186,77 @@ namespace UnityEngine
 
 		internal static IEnumerable<Collider> All() =>
 			Driver.objects.Where(o => !o.destroyed).SelectMany(o => o.components.OfType<Collider>()).Where(c => !c.destroyed && c.enabled).ToList();
+
+		const float Skin = 1e-3f;
+
+		/// <summary>One physics step, highest body first: gravity, then the move up to the first collider
+		/// met, where the body stops; Enter messages for a new contact and a trigger entered.</summary>
+		internal static void Step(float dt)
+		{
+			List<Collider> all = All().ToList();
+			foreach (Rigidbody body in Driver.objects.Where(o => !o.destroyed).Select(o => o.rigidbody)
+				.Where(r => r != null && !r.isKinematic).OrderByDescending(r => r.transform.position.y).ToList())
+			{
+				if (body.destroyed || body.isKinematic) continue;
+				if (body.useGravity) body.velocity += gravity * dt;
+				Vector3 move = body.velocity * dt;
+				Collider own = body.gameObject.components.OfType<Collider>().FirstOrDefault(c => c.enabled && !c.isTrigger && !c.destroyed);
+				if (own == null) { body.transform.position += move; continue; }
+				Bounds from = own.bounds;
+				float at = float.MaxValue;
+				Collider hit = null;
+				foreach (Collider c in all.Where(c => !c.isTrigger && c.attachedRigidbody != body))
+				{
+					float t = Entry(from, c.bounds, move);
+					if (t < at) { at = t; hit = c; }
+				}
+				if (at > 1f) { at = 1f; hit = null; }
+				body.transform.position += move * at;
+				foreach (Collider c in all.Where(c => c.isTrigger && c.attachedRigidbody != body))
+					if (!Overlap(from, c.bounds, 0f) && Overlap(own.bounds, c.bounds, 0f)) Message(body.gameObject, "OnTriggerEnter", c);
+				if (hit == null) continue;
+				Rigidbody other = hit.attachedRigidbody;
+				Vector3 relative = body.velocity - (other != null && !other.isKinematic ? other.velocity : Vector3.zero);
+				body.velocity = Vector3.zero;
+				if (Overlap(from, hit.bounds, Skin)) continue;
+				Message(body.gameObject, "OnCollisionEnter", new Collision { collider = hit, relativeVelocity = relative });
+				Message(hit.gameObject, "OnCollisionEnter", new Collision { collider = own, relativeVelocity = relative });
+			}
+		}
+
+		static void Message(GameObject go, string message, object arg)
+		{
+			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) Driver.Send(mb, message, arg);
+		}
+
+		/// <summary>Whether the boxes overlap, or come within margin of each other.</summary>
+		static bool Overlap(Bounds a, Bounds b, float margin) =>
+			a.min.x < b.max.x + margin && b.min.x < a.max.x + margin && a.min.y < b.max.y + margin && b.min.y < a.max.y + margin
+			&& a.min.z < b.max.z + margin && b.min.z < a.max.z + margin;
+
+		/// <summary>The share of move after which box a presses into box b: 0 when it touches b already,
+		/// MaxValue when it never does, moves away, or is already deep inside b.</summary>
+		static float Entry(Bounds a, Bounds b, Vector3 move)
+		{
+			float enter = float.MinValue, exit = float.MaxValue;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				float m = move[axis], ahead = b.min[axis] - a.max[axis], behind = a.min[axis] - b.max[axis];
+				if (m == 0f)
+				{
+					if (ahead >= -Skin || behind >= -Skin) return float.MaxValue;
+					continue;
+				}
+				float t1 = m > 0 ? ahead / m : -behind / m, t2 = m > 0 ? -behind / m : ahead / m;
+				enter = Math.Max(enter, t1);
+				exit = Math.Min(exit, t2);
+			}
+			if (enter >= exit || exit <= 0f) return float.MaxValue;
+			if (enter >= 0f) return enter;
+			return Overlap(Shrink(a), b, 0f) ? float.MaxValue : 0f;
+		}
+
+		static Bounds Shrink(Bounds a) => Bounds.FromMinMax(a.min + Vector3.one * Skin, a.max - Vector3.one * Skin);
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) =>
 			All().Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();

@@ -41,7 +41,7 @@ namespace UnityEngine
 	{
 		public Shader shader = Shader.Find("Diffuse");
 		public Color color = Color.white;
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		internal readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
@@ -225,8 +225,12 @@ namespace UnityEngine
 		public float volume = 1f, pitch = 1f;
 		public bool loop, isPlaying;
 
-		/// <summary>There is no sound device: playing only marks the source as playing.</summary>
-		public void Play() => isPlaying = clip != null;
+		/// <summary>There is no sound device: playing marks the source as playing and logs the clip.</summary>
+		public void Play()
+		{
+			isPlaying = clip != null;
+			if (isPlaying) Console.WriteLine("AudioSource.Play " + clip.name);
+		}
 	}
 
 	public sealed class TextAsset : Object
