@@ -184,7 +184,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static float minPenetrationForPenalty = 0.05f;
 
-		internal static IEnumerable<Collider> All() =>
+		internal static List<Collider> All() =>
 			Driver.objects.Where(o => !o.destroyed).SelectMany(o => o.components.OfType<Collider>()).Where(c => !c.destroyed && c.enabled).ToList();
 
 		const float Skin = 1e-3f;
@@ -193,7 +193,7 @@ namespace UnityEngine
 		/// met, where the body stops; Enter messages for a new contact and a trigger entered.</summary>
 		internal static void Step(float dt)
 		{
-			List<Collider> all = All().ToList();
+			List<Collider> all = All();
 			foreach (Rigidbody body in Driver.objects.Where(o => !o.destroyed).Select(o => o.rigidbody)
 				.Where(r => r != null && !r.isKinematic).OrderByDescending(r => r.transform.position.y).ToList())
 			{
@@ -229,7 +229,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) Driver.Send(mb, message, arg);
 		}
 
-		/// <summary>Whether the boxes overlap, or come within margin of each other.</summary>
+		/// <summary>Whether the boxes overlap, or come within margin of each other (a negative margin asks
+		/// for an overlap deeper than it).</summary>
 		static bool Overlap(Bounds a, Bounds b, float margin) =>
 			a.min.x < b.max.x + margin && b.min.x < a.max.x + margin && a.min.y < b.max.y + margin && b.min.y < a.max.y + margin
 			&& a.min.z < b.max.z + margin && b.min.z < a.max.z + margin;
@@ -253,10 +254,8 @@ namespace UnityEngine
 			}
 			if (enter >= exit || exit <= 0f) return float.MaxValue;
 			if (enter >= 0f) return enter;
-			return Overlap(Shrink(a), b, 0f) ? float.MaxValue : 0f;
+			return Overlap(a, b, -Skin) ? float.MaxValue : 0f;
 		}
-
-		static Bounds Shrink(Bounds a) => Bounds.FromMinMax(a.min + Vector3.one * Skin, a.max - Vector3.one * Skin);
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) =>
 			All().Where(c => Vector3.Distance(c.bounds.ClosestPoint(position), position) <= radius).ToArray();
@@ -274,10 +273,7 @@ namespace UnityEngine
 				bool miss = false;
 				for (int a = 0; a < 3 && !miss; a++)
 				{
-					float o = a == 0 ? ray.origin.x : a == 1 ? ray.origin.y : ray.origin.z;
-					float d = a == 0 ? ray.direction.x : a == 1 ? ray.direction.y : ray.direction.z;
-					float lo = a == 0 ? b.min.x : a == 1 ? b.min.y : b.min.z;
-					float hi = a == 0 ? b.max.x : a == 1 ? b.max.y : b.max.z;
+					float o = ray.origin[a], d = ray.direction[a], lo = b.min[a], hi = b.max[a];
 					if (Math.Abs(d) < 1e-9f) { miss = o < lo || o > hi; continue; }
 					float t1 = (lo - o) / d, t2 = (hi - o) / d;
 					tmin = Math.Max(tmin, Math.Min(t1, t2));
