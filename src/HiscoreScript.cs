@@ -196,7 +196,8 @@ public class HiscoreScript : MonoBehaviour
 			hs_name[i] = RWert("n"+i.ToString(), front);
 			
 			string pkt = RWert("p"+i.ToString(), front);
-			hs_punkte[i] = int.Parse(pkt);
+			// An empty place, or a failed request, has no score: it counts as 0.
+			int.TryParse(pkt, out hs_punkte[i]);
 			
 			hs_datum[i] = RWert("d"+i.ToString(), front);
 			
@@ -384,7 +385,7 @@ public class HiscoreScript : MonoBehaviour
 
 		try
 		{
-			StreamReader sr = new StreamReader(dateiname);
+			using StreamReader sr = new StreamReader(dateiname);
 
 			for(int i = 1; i <= 100; i++)
 			{

@@ -121,7 +121,7 @@ public string _LANG(string was)
 
 public string GetConfig(string wo, string was) {
   	try {
-   	StreamReader sr = new StreamReader (wo);
+   	using StreamReader sr = new StreamReader (wo);
 
 		string erg = string.Empty;
 		

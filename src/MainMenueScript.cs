@@ -372,12 +372,12 @@ public class MainMenueScript : MonoBehaviour
 	{
 		try
 		{
-			StreamReader sr = new StreamReader("save/profil.dat");
+			using StreamReader sr = new StreamReader("save/profil.dat");
 			for (int i = 1; i<=5; i++)
 			{
 			profil_name[i] = sr.ReadLine();
-			// Any missing or non-numeric line throws and sends the read into Profil_Reset, which
-			// overwrites every profile with defaults.
+			// Any missing or non-numeric line throws, closes the file and sends the read into
+			// Profil_Reset, which overwrites every profile with defaults.
 			profil_status[i] = int.Parse(sr.ReadLine());
 			}
 			akt_profil = int.Parse(sr.ReadLine());

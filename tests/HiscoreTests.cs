@@ -64,6 +64,7 @@ public class HiscoreTests : Play
 		try { Click("World list"); }
 		finally { Environment.SetEnvironmentVariable("http_proxy", null); }
 		Assert.Contains("WWW error", Log);
+		Assert.True(Shows("Page 1") && !Shows("Bob"));
 		Click("OK");
 		Assert.False(Shows("Page"));
 		Assert.False(Script<HiscoreScript>("_MAIN").anHighscore);
