@@ -84,7 +84,8 @@ public static class Levels
 
 	/// <summary>One layout for every mission: a small building of concrete, steel and wood parts
 	/// with one strong part, on ground beside a water basin, the player facing it from the start
-	/// portal. The steel beam reaches out over a low barrier; a scene object stands by.</summary>
+	/// portal. The steel beam reaches out over a low barrier, and a slab on a post reaches over
+	/// its end; a scene object stands by.</summary>
 	static void Mission()
 	{
 		GameObject main = new GameObject("_MAIN");
@@ -121,6 +122,9 @@ public static class Levels
 		Part("stahl_traeger", building, new Vector3(-1, 3.25f, 0), new Vector3(6.5f, 0.5f, 0.5f), false);
 		Part("holz_dach", building, new Vector3(0, 3.75f, 0), new Vector3(4.5f, 0.5f, 4.5f), false);
 		Part("beton_sturz", building, new Vector3(0, 3.25f, -2), new Vector3(4, 0.5f, 0.5f), false);
+		// A thin post by the barrier carries a slab that reaches over it; both too small to weigh.
+		Part("beton_pfosten", building, new Vector3(-3.2f, 1.45f, 1.65f), new Vector3(0.3f, 2.9f, 0.3f), false);
+		Part("beton_platte", building, new Vector3(-3.2f, 3.05f, 1.15f), new Vector3(0.3f, 0.3f, 1.3f), false);
 
 		Transform joints = Obj("joints", null, Vector3.zero).transform;
 		Part("joint", joints, new Vector3(-1.5f, 2.9f, -1.5f), new Vector3(0.2f, 0.2f, 0.2f), true).AddComponent<Rigidbody>();

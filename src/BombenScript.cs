@@ -47,9 +47,8 @@ public class BombenScript : MonoBehaviour
 			range = 500;
 		}
 		Vector3 position = base.transform.position;
-		// The sphere radius is fixed at 1, so range only decides the debris marking below, not
-		// which parts are hit.
-		Collider[] hits = Physics.OverlapSphere(position, 1f);
+		// The sphere radius is the type's range, so stronger bombs reach more parts.
+		Collider[] hits = Physics.OverlapSphere(position, (float)range);
 		int index = 0;
 		for (int i = hits.Length; i > 0; i = i - 1)
 		{
@@ -92,9 +91,9 @@ public class BombenScript : MonoBehaviour
 					splitterTex.wrapMode = TextureWrapMode.Repeat;
 					hits[index].renderer.material.SetTexture("_Detail", splitterTex);
 					hits[index].renderer.material.color = new Color(0.5f, 0.5f, 0.5f);
-					// Stops the whole detonation, so later hits in the array are never processed
-					// once one part is too strong.
-					yield break;
+					// The part resists; the later hits in the array are still processed.
+					index = index + 1;
+					continue;
 				}
 				else if (object.Equals(material, "stahl") || object.Equals(material, "holz"))
 				{

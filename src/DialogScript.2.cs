@@ -168,10 +168,10 @@ public class DialogScript : UnityEngine.MonoBehaviour
         }
 
         // Zündkreise nummerisch wählen
-        if (UnityEngine.Input.GetKey("a")) sel_sprengstoff = 1;
-        if (UnityEngine.Input.GetKey("b")) sel_sprengstoff = 2;
-        if (UnityEngine.Input.GetKey("c")) sel_sprengstoff = 3;
-        if (UnityEngine.Input.GetKey("d")) sel_sprengstoff = 4;
+        if (UnityEngine.Input.GetKey("a") && scriptZuender.count_sprengstoff[1] > 0) sel_sprengstoff = 1;
+        if (UnityEngine.Input.GetKey("b") && scriptZuender.count_sprengstoff[2] > 0) sel_sprengstoff = 2;
+        if (UnityEngine.Input.GetKey("c") && scriptZuender.count_sprengstoff[3] > 0) sel_sprengstoff = 3;
+        if (UnityEngine.Input.GetKey("d") && scriptZuender.count_sprengstoff[4] > 0) sel_sprengstoff = 4;
 
         if (UnityEngine.Input.GetKey("1")) sel_zuendkreis = 1;
         if (UnityEngine.Input.GetKey("2")) sel_zuendkreis = 2;
@@ -179,8 +179,8 @@ public class DialogScript : UnityEngine.MonoBehaviour
         if (UnityEngine.Input.GetKey("4")) sel_zuendkreis = 4;
         if (UnityEngine.Input.GetKey("5")) sel_zuendkreis = 5;
 
-        // Test:
-        if (UnityEngine.Input.GetKey("z")) Init_Countdown();
+        // Z starts the countdown as the firing panel's Detonate button does, once per press.
+        if (UnityEngine.Input.GetKeyUp("z") && winZuendkasten) Init_Countdown();
 
         // The icon bar is processed only while no modal dialog or highscore view is open.
         // Otherwise clicks inside a dialog would also trigger the icons underneath it.
@@ -324,9 +324,8 @@ public class DialogScript : UnityEngine.MonoBehaviour
         try
         {
 
-            // Any write error is swallowed silently. A failed save leaves no trace apart from the
-            // unchanged file.
-            StreamWriter w = new StreamWriter("save/profil.dat");
+            // A write error is logged, and the file is closed either way.
+            using StreamWriter w = new StreamWriter("save/profil.dat");
 
             // The file layout is five name/level line pairs followed by the active profile index.
             // Slot 0 is never used. Read_Profile depends on exactly this order.
@@ -345,6 +344,8 @@ public class DialogScript : UnityEngine.MonoBehaviour
         catch (Exception)
         {
 
+            UnityEngine.Debug.Log("Konnte Profile nicht schreiben!");
+
         }
 
     }
@@ -355,7 +356,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
         try
         {
 
-            StreamReader r = new StreamReader("save/profil.dat");
+            using StreamReader r = new StreamReader("save/profil.dat");
 
             // Namen und Status einlesen:
             for (int i = 1; i <= 5; i = i + 1)
@@ -1672,9 +1673,9 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
         seiteLaden = 1;
         // Pages hold ten entries each, rounded up. Example: 23 files give 3 pages. With no files
-        // the maximum is 0, and the arrows still cycle.
+        // there is still one empty page, so the arrows stay on page 1.
         seiteLadenMax = (int) mission_count / 10;
-        if (((int) mission_count % 10) > 0) ++seiteLadenMax;
+        if (((int) mission_count % 10) > 0 || (int) mission_count == 0) ++seiteLadenMax;
         UnityEngine.Debug.Log("Seiten: " + seiteLadenMax);
 
         has_focus = true;
@@ -1710,11 +1711,10 @@ public class DialogScript : UnityEngine.MonoBehaviour
             {
 
                 int tmpNr = (seiteLaden - 1) * 10 + i;
-                // Rows past the last file show an empty name. Clicking such a row passes null to
-                // Load_Spielstand.
+                // Rows past the last file show an empty name, and clicking one loads nothing.
                 string tmpInfo = (tmpNr + ". ") + mission_file[tmpNr];
 
-                if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, 40 + (i - 1) * 40, 580, 30), tmpInfo))
+                if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, 40 + (i - 1) * 40, 580, 30), tmpInfo) && mission_file[tmpNr] != null)
                 {
                     UnityEngine.Debug.Log("Lade_Mission: " + mission_file[tmpNr]);
                     scriptZuender.Load_Spielstand(mission_file[tmpNr]);

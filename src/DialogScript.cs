@@ -423,8 +423,8 @@ public class _DialogScript : MonoBehaviour
     {
         // Closes the window only when the choice actually changes, not on every repaint.
         int temp = sel_sprengstoff;
-        // SelectionGrid returns the clicked index among the four entries.
-        sel_sprengstoff = GUI.SelectionGrid (new Rect (4,10, eBreite-4*2,200), sel_sprengstoff , sprengstoff_typ, 1);
+        // SelectionGrid takes and returns the 0-based index among the four entries; sel_sprengstoff is 1-based.
+        sel_sprengstoff = GUI.SelectionGrid (new Rect (4,10, eBreite-4*2,200), sel_sprengstoff-1 , sprengstoff_typ, 1)+1;
         // wenn aktiv-veraenderte Auswahl, dann Fenster schliessen
         if(temp!=sel_sprengstoff ) winSprengstoff=false;
     }

@@ -13,6 +13,8 @@ public class SaveLoadPunkteScript : MonoBehaviour
 
 	private string[] save_name;
 
+	private GameObject[] save_obj;
+
 	private int count;
 
 	public SaveLoadPunkteScript()
@@ -20,6 +22,7 @@ public class SaveLoadPunkteScript : MonoBehaviour
 		save_pos = new Vector3[1000];
 		save_rot = new Quaternion[1000];
 		save_name = new string[1000];
+		save_obj = new GameObject[1000];
 		count = 0;
 	}
 
@@ -48,8 +51,8 @@ public class SaveLoadPunkteScript : MonoBehaviour
 		// Slots start at 1, so index 0 stays unused and at most 999 pieces fit.
 		for (i = 1; i <= count; i++)
 		{
-			// Pieces are looked up by name, so pieces that share a name all resolve to one object.
-			GameObject gameObject = GameObject.Find(save_name[RuntimeServices.NormalizeArrayIndex(save_name, i)]);
+			// Pieces are kept by reference, so pieces that share a name stay apart.
+			GameObject gameObject = save_obj[i];
 			if (gameObject != null)
 			{
 				float distance = Vector3.Distance(gameObject.transform.position, save_pos[RuntimeServices.NormalizeArrayIndex(save_pos, i)]);
@@ -69,11 +72,15 @@ public class SaveLoadPunkteScript : MonoBehaviour
 	{
 		for (int i = 1; i <= count; i++)
 		{
-			GameObject gameObject = GameObject.Find(save_name[RuntimeServices.NormalizeArrayIndex(save_name, i)]);
+			GameObject gameObject = save_obj[i];
 			if (gameObject != null)
 			{
-				// Reset re-enables the collider and renderer along with restoring the saved pose.
-				RuntimeServices.SetProperty(gameObject.collider, "enabled", true);
+				// Reset re-enables the collider and renderer, where the piece has them, along with
+				// restoring the saved pose.
+				if (gameObject.collider != null)
+				{
+					RuntimeServices.SetProperty(gameObject.collider, "enabled", true);
+				}
 				gameObject.transform.position = save_pos[RuntimeServices.NormalizeArrayIndex(save_pos, i)];
 				gameObject.transform.rotation = save_rot[RuntimeServices.NormalizeArrayIndex(save_rot, i)];
 				if (gameObject.renderer != null)
@@ -100,6 +107,7 @@ public class SaveLoadPunkteScript : MonoBehaviour
 			UnityRuntimeServices.Update(enumerator, current);
 			save_name[RuntimeServices.NormalizeArrayIndex(save_name, count)] = (string)RuntimeServices.Coerce(RuntimeServices.GetProperty(current, "name"), typeof(string));
 			UnityRuntimeServices.Update(enumerator, current);
+			save_obj[count] = (GameObject)RuntimeServices.GetProperty(current, "gameObject");
 			Make_Array(current);
 			UnityRuntimeServices.Update(enumerator, current);
 		}

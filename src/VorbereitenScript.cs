@@ -34,20 +34,17 @@ public class VorbereitenScript : MonoBehaviour
 			// does not add duplicate components.
 			if (!RuntimeServices.ToBool(childRigidbody))
 			{
-				// Only the first three characters of the name are compared, so "Box" and "Cyl"
-				// match any name starting that way; a name shorter than three characters makes
-				// Substring throw.
-				object left = RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "Substring", new object[]
-				{
-					0,
-					3
-				});
+				// Only the start of the name is compared, so "Box" and "Cyl" match any name
+				// starting that way; a shorter name matches neither.
 				object right = "Box";
-				if (RuntimeServices.EqualityOperator(left, right) || RuntimeServices.EqualityOperator(RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "Substring", new object[]
+				object left = RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "StartsWith", new object[]
 				{
-					0,
-					3
-				}), "Cyl"))
+					right
+				});
+				if (RuntimeServices.ToBool(left) || RuntimeServices.ToBool(RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "StartsWith", new object[]
+				{
+					"Cyl"
+				})))
 				{
 					UnityRuntimeServices.Invoke(RuntimeServices.GetProperty(child, "gameObject"), "AddComponent", new object[]
 					{

@@ -78,6 +78,7 @@ private int klang_nr = 0;
 // *********************************************
 // Mission Start
 public bool gezuendet = false;
+private bool zuendung_laeuft = false;	// Hauptzuendung laeuft gerade
 private float spreng_start = 0.0f;		// Zeit im Sek. beim Start der Sprengung
 private bool mission_abgebrochen = false;
 public int mission_nr = 0;
@@ -370,13 +371,14 @@ private dynamic scriptLang;
     {
 		Debug.Log("hauptzuendung()");
     
-  		// Ignition can happen only once per setup and needs at least one placed charge.
-  		if (gezuendet || anzahl_ladung == 0) yield break;
+  		// Ignition can happen only once per setup, not while it runs, and needs at least one
+  		// placed charge.
+  		if (gezuendet || zuendung_laeuft || anzahl_ladung == 0) yield break;
+  		zuendung_laeuft = true;
   		sprengplatz_frei = false;
     
   		// The replay is written before any body moves, so it holds the charges as placed.
-  		Save_Spielstand("replay");
-        funcDialog.existReplay = true;
+        funcDialog.existReplay = Save_Spielstand("replay");
         
   		// Bodies are released from kinematic first and woken afterwards. Without WakeUp, resting
   		// rigidbodies could stay asleep until something touched them.
@@ -443,6 +445,7 @@ private dynamic scriptLang;
 		// gezuendet is set only after the whole sequence. Until then Setze_Ladung still accepts
 		// charges and the hit and target checks stay idle.
 		gezuendet = true;
+		zuendung_laeuft = false;
 		mission_abgebrochen = false;
     
 		yield return 1;
@@ -519,7 +522,7 @@ private dynamic scriptLang;
                 save_obj[i].AddComponent(typeof(BoxCollider));
             }
             
-            Make_Material(i);
+            if (!ignore) Make_Material(i);
 			save_obj[i].transform.position = save_pos[i];
 			last_pos[i] = save_pos[i];
 			save_obj[i].transform.rotation = save_rot[i];
@@ -1646,11 +1649,11 @@ private dynamic scriptLang;
         	bool abzug_masse = false;
         	bool truemmer = false;
 
-			var obj = GameObject.Find(save_name[i]);
-			dynamic script_truemmer = ((dynamic)obj.GetComponent("ExplosionScript")).isTruemmer;
-			if (script_truemmer) truemmer = true;
+			var obj = save_obj[i];
+			dynamic script_truemmer = obj != null ? (dynamic)obj.GetComponent("ExplosionScript") : null;
+			if (script_truemmer != null && script_truemmer.isTruemmer) truemmer = true;
 			
-			if (obj.renderer == null) abzug_masse = true;
+			if (obj != null && obj.renderer == null) abzug_masse = true;
 			
             if (obj != null)
 			{
@@ -1840,7 +1843,7 @@ private dynamic scriptLang;
     /// Erstellt die Replay Save Datei.
     /// </summary>
 
-    public void Save_Spielstand(string datei)
+    public bool Save_Spielstand(string datei)
     {
     	Debug.Log("Save_Spielstand() " + datei + " " + anzahl_ladung);
     	// The file is rewritten whole. Line formats: "zuendkreis;n;delay;" with one decimal, and
@@ -1884,10 +1887,12 @@ private dynamic scriptLang;
 			}
 			
 			sw.Close();
+			return true;
 		}
 		catch(Exception)
 		{
 			Debug.Log("Konnte Datei nicht schreiben!");
+			return false;
 		}
 	}
 	

@@ -24,6 +24,10 @@ public class MissionHudTests : Play
 		Mission();
 		Driver.Click(512, 384);
 		Unlock();
+		Driver.Click(874, 718);
+		Click("<");
+		Click("1. ");
+		Click("Cancel");
 		Driver.Click(774, 718);
 		Driver.Click(500, 334);
 		Driver.Type("haus");
@@ -90,6 +94,7 @@ public class MissionHudTests : Play
 		Unlock();
 		Driver.Click(168, 709);
 		Assert.Equal(new Vector3(10, 1, -10).ToString(), Player.position.ToString());
+		Script<ZuenderScript>("_MAIN").Make_Array(GameObject.Find("joints").transform);
 		Driver.Click(48, 737);
 		Driver.Run(1.1f);
 		Assert.True(GameObject.Find("beton_front").renderer.enabled);

@@ -74,26 +74,29 @@ public class MissionTests : Play
 		Aim();
 		Assert.Same(Go("beton_front").transform, Go("sprengstoff1").transform.parent);
 		Assert.Equal(9, Z.used_sprengstoff[1]);
+		Z.Setze_SaveLadung(1, 0f, 1.5f, 2.25f, 1, "beton_hinten");
 		Aim();
 		Assert.Null(Go("sprengstoff1"));
-		Assert.Equal(10, Z.used_sprengstoff[1]);
+		Assert.Equal(9, Z.used_sprengstoff[1]);
 		Driver.Key("tab");
 		Driver.Click(974, 150);
 		Driver.Key("tab");
 		Driver.Key("3");
 		Aim();
-		Assert.Equal(2, Go("sprengstoff2").GetComponent<BombenScript>().typ);
+		Assert.Equal(2, Go("sprengstoff3").GetComponent<BombenScript>().typ);
 		Assert.Equal(0, Z.used_sprengstoff[2]);
 		Z.Save_Spielstand("t");
 		Assert.Contains("sprengstoff;2;3;", File.ReadAllText("save/t"));
+		Assert.Contains("sprengstoff;1;1;0;1.5;2.25;beton_hinten;", File.ReadAllLines("save/t"));
 		Driver.Press("right");
 		Driver.Run(0.1f);
 		Driver.Lift("right");
 		Aim();
-		Assert.Null(Go("sprengstoff3"));
+		Assert.Null(Go("sprengstoff4"));
+		Driver.Key("a");
 		Driver.Key("d");
 		Driver.Key("5");
-		Assert.Equal((4, 5), (D.sel_sprengstoff, D.sel_zuendkreis));
+		Assert.Equal((1, 5), (D.sel_sprengstoff, D.sel_zuendkreis));
 	}
 
 	[Fact]
@@ -111,6 +114,9 @@ public class MissionTests : Play
 		Assert.DoesNotContain("hauptzuendung", Log);
 		Driver.Click(574, 718);
 		Assert.False(Shows("Detonate!"));
+		Driver.Key("z");
+		Driver.Run(6);
+		Assert.DoesNotContain("hauptzuendung", Log);
 		Driver.Click(574, 718);
 		Click("Detonate!");
 		Driver.Run(4.8f);
@@ -130,6 +136,7 @@ public class MissionTests : Play
 	public void DetonationBreaksPartsInReachScoresTheShareAndOpensTheResult()
 	{
 		Mission();
+		Object.DestroyImmediate(Go("beton_hinten").GetComponent<ExplosionScript>());
 		Blast();
 		Driver.Run(4.5f);
 		Assert.True(Z.gezuendet);
@@ -232,10 +239,9 @@ public class MissionTests : Play
 	public void StrengthPrefixesResistWeakBombsAndMaterialsBreakTheirOwnWay()
 	{
 		Mission("hs_spiel");
-		Z.Setze_SaveLadung(1, -1f, 1.5f, 0f, 1, "");
+		Z.Setze_SaveLadung(1, -1.5f, 3f, 0f, 1, "");
 		Z.Setze_SaveLadung(3, -1f, 1.5f, 0f, 2, "");
 		Z.Setze_SaveLadung(1, 0f, 1.5f, -2.25f, 1, "");
-		Z.Setze_SaveLadung(1, 1f, 3f, 0f, 1, "");
 		Shift("d");
 		Renderer column = Go("C_saeule").renderer, wall = Go("beton_front").renderer;
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f), column.material.color);
@@ -250,8 +256,9 @@ public class MissionTests : Play
 		Assert.Null(Go("beton_front").collider);
 		Assert.NotNull(Go("truemmer1"));
 		Assert.True(column.enabled);
-		Driver.Run(1);
+		Driver.Run(1.7f);
 		Assert.False(column.enabled);
+		Assert.False(Go("beton_hinten").renderer.enabled);
 	}
 
 	[Fact]
@@ -265,6 +272,7 @@ public class MissionTests : Play
 		Shift("d");
 		Assert.False(Go("sprengstoff2").renderer.enabled);
 		Driver.Run(2.4f);
+		Shift("d");
 		Assert.True(Go("sprengstoff1").renderer.enabled);
 		Driver.Run(0.2f);
 		Assert.False(Go("sprengstoff1").renderer.enabled);
@@ -272,6 +280,7 @@ public class MissionTests : Play
 		Driver.Run(1);
 		Assert.True(Z.gezuendet);
 		Assert.True(Go("sprengstoff3").renderer.enabled);
+		Assert.Equal(2, Log.Split("Zuende Bombe!").Length - 1);
 	}
 
 	[Fact]
@@ -310,10 +319,10 @@ public class MissionTests : Play
 		Click("OK");
 		Driver.Frame();
 		Assert.False(Shows("target area"));
-		Z.Setze_SaveLadung(4, -1f, 1.5f, 0.5f, 1, "C_saeule");
+		Z.Setze_SaveLadung(1, -3.2f, 1f, 1.5f, 1, "beton_pfosten");
 		Shift("d");
 		Driver.Run(2);
 		Assert.True(Shows("Debris hit a protected barrier"));
-		Assert.True(Script<ExplosionScript>("stahl_traeger").isTruemmer);
+		Assert.True(Script<ExplosionScript>("beton_platte").isTruemmer);
 	}
 }

@@ -53,6 +53,15 @@ public class WerkstattTests : Play
 		Assert.Contains("Bewegte Teile 1 von 4 = 25%", Log);
 		Driver.Key("r");
 		Assert.Equal(new Vector3(13, 1.5f, 0), At("stoss"));
+
+		Transform parts = GameObject.Find("spreng_objekt").transform;
+		GameObject first = new GameObject("teil"), second = new GameObject("teil");
+		first.transform.parent = second.transform.parent = parts;
+		second.transform.position = new Vector3(14, 0, 0);
+		SaveLoadPunkteScript points = GameObject.Find("punkte").AddComponent<SaveLoadPunkteScript>();
+		second.transform.position = Vector3.zero;
+		points.Reset_Objekte();
+		Assert.Equal(new Vector3(14, 0, 0), second.transform.position);
 	}
 
 	[Fact]
@@ -67,6 +76,14 @@ public class WerkstattTests : Play
 			Assert.NotNull(part.GetComponent<ExplosionScript>());
 		});
 		Assert.Null(GameObject.Find("spreng_objekt").rigidbody);
+
+		Transform parts = GameObject.Find("spreng_objekt").transform;
+		new GameObject("ab").transform.parent = parts;
+		GameObject box = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		box.name = "Box3";
+		box.transform.parent = parts;
+		Script<VorbereitenScript>("punkte").Make_Physics(parts);
+		Assert.NotNull(box.GetComponent<ExplosionScript>());
 	}
 
 	[Fact]
