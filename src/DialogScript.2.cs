@@ -310,6 +310,8 @@ public class DialogScript : UnityEngine.MonoBehaviour
         {
             mission_nr = mission_nr + 1;
 
+            // The replay belongs to this mission, so the next one starts without it.
+            System.IO.File.Delete("save/replay");
             UnityEngine.Application.LoadLevel(scriptData.main_mission_datei[mission_nr]);
         }
         else

@@ -504,8 +504,9 @@ private dynamic scriptLang;
 		    if (save_obj[i].name.Length >= 5 && save_obj[i].name.Substring(0, 5) == "joint") ignore = true;
 
 			Component[] c;
-			// Hinge joints from the last run are removed before the parts are moved back.
-			c = save_obj[i].gameObject.GetComponents(typeof(HingeJoint));
+			// The joints from the last run are removed before the parts are moved back, since
+			// Make_Joints builds them anew.
+			c = save_obj[i].gameObject.GetComponents(typeof(FixedJoint));
 			foreach (Component t in c) Destroy(t);
 
 		    // Reset puts every part back: kinematic, collider restored (except joint markers),

@@ -116,6 +116,9 @@ public class MissionHudTests : Play
 		Assert.Contains(Driver.Gui, r => r.rect.Equals(new Rect(0, 668, 200, 100)));
 		Driver.Click(168, 709);
 		Assert.Contains("Video_Kamera: 2", Log);
+		Driver.Click(48, 737);
+		Driver.Run(1.1f);
+		Assert.Equal(1, new[] { "C_saeule", "beton_front" }.Sum(part => GameObject.Find(part).GetComponents(typeof(FixedJoint)).Length));
 	}
 
 	[Fact]

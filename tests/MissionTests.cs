@@ -178,6 +178,7 @@ public class MissionTests : Play
 		Assert.Equal("schorn_stein1", Application.loadedLevelName);
 		Driver.Frame();
 		Assert.Equal(2, Z.mission_nr);
+		Assert.False(D.existReplay);
 	}
 
 	[Fact]
