@@ -474,4 +474,4 @@ public class _DialogScript : MonoBehaviour
         return false;
     }
     
-} // class DialogScript
+} // class _DialogScript
