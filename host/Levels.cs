@@ -188,6 +188,6 @@ public static class Levels
 		dent.name = "destructable";
 		UnityEngine.Object.DestroyImmediate(dent.collider);
 		dent.AddComponent<MeshCollider>().sharedMesh = dent.GetComponent<MeshFilter>().mesh;
-		dent.AddComponent<destructable_750>();
+		dent.AddComponent<destructable>();
 	}
 }

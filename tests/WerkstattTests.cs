@@ -147,7 +147,7 @@ public class WerkstattTests : Play
 	{
 		Start("werkstatt");
 		GameObject ball = GameObject.Find("destructable");
-		ball.GetComponent<destructable_750>().Destruct(new Hit());
+		ball.GetComponent<destructable>().Destruct(new Hit());
 		Mesh mesh = ball.GetComponent<MeshFilter>().mesh;
 		Assert.Equal(0.4f, mesh.vertices[0].y, 4);
 		Assert.Equal(-0.5f, mesh.vertices.Min(v => v.y), 4);

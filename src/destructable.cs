@@ -2,7 +2,7 @@ using UnityEngine;
 using Boo.Lang.Runtime;
 
 [System.Serializable]
-public class destructable_750 : MonoBehaviour
+public class destructable : MonoBehaviour
 {
 	public float resistance = 1.0f;
 	public float spreading = 1.0f;
