@@ -48,7 +48,6 @@ public class MissionData : MonoBehaviour
 
 	public void Awake()
 	{
-		MissionData missionData = this;
 		// build picks how many missions exist; with build fixed at 1 by the constructor,
 		// mission_anzahl is 30, so entries 31 and 32 are never stored.
 		if (build == 1)
@@ -219,39 +218,28 @@ public class MissionData : MonoBehaviour
 		main_mission_sound = (string[])RuntimeServices.Coerce(UnityRuntimeServices.Invoke(typeof(Boo.Lang.Builtins), "array", new object[2] { typeof(string), RuntimeServices.InvokeBinaryOperator("op_Addition", mission_anzahl, 1) }, typeof(MonoBehaviour)), typeof(string[]));
 		main_mission_text = (string[])RuntimeServices.Coerce(UnityRuntimeServices.Invoke(typeof(Boo.Lang.Builtins), "array", new object[2] { typeof(string), RuntimeServices.InvokeBinaryOperator("op_Addition", mission_anzahl, 1) }, typeof(MonoBehaviour)), typeof(string[]));
 		// Runs from 1 through mission_anzahl inclusive; each data slot in that range must hold a
-		// full 11-field record, or Split leaves fewer fields and array[10] fails. An unset slot is
+		// full 11-field record, or Split leaves fewer fields and felder[10] fails. An unset slot is
 		// null and fails at Split.
-		for (int num = 1; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", num, mission_anzahl)); num = checked(num + 1))
+		for (int nr = 1; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", nr, mission_anzahl)); nr = nr + 1)
 		{
-			string[] array = data[num].Split(';');
-			string[] obj = main_mission_name;
-			obj[RuntimeServices.NormalizeArrayIndex(obj, num)] = array[0];
-			int[] obj2 = main_mission_mquote;
+			string[] felder = data[nr].Split(';');
+			main_mission_name[RuntimeServices.NormalizeArrayIndex(main_mission_name, nr)] = felder[0];
 			// Quota and explosive counts are parsed with parseInt; for example "50" gives a quota
 			// of 50 and "10;1;0;0" gives sp1 = 10, sp2 = 1, sp3 = 0, sp4 = 0.
-			obj2[RuntimeServices.NormalizeArrayIndex(obj2, num)] = UnityBuiltins.parseInt(array[1]);
-			int[] obj3 = sp1;
-			obj3[RuntimeServices.NormalizeArrayIndex(obj3, num)] = UnityBuiltins.parseInt(array[2]);
-			int[] obj4 = sp2;
-			obj4[RuntimeServices.NormalizeArrayIndex(obj4, num)] = UnityBuiltins.parseInt(array[3]);
-			int[] obj5 = sp3;
-			obj5[RuntimeServices.NormalizeArrayIndex(obj5, num)] = UnityBuiltins.parseInt(array[4]);
-			int[] obj6 = sp4;
-			obj6[RuntimeServices.NormalizeArrayIndex(obj6, num)] = UnityBuiltins.parseInt(array[5]);
-			string[] obj7 = main_mission_datei;
-			obj7[RuntimeServices.NormalizeArrayIndex(obj7, num)] = array[6];
-			string[] obj8 = main_mission_skybox;
-			obj8[RuntimeServices.NormalizeArrayIndex(obj8, num)] = array[7];
-			string[] obj9 = main_mission_horizont;
-			obj9[RuntimeServices.NormalizeArrayIndex(obj9, num)] = array[8];
-			string[] obj10 = main_mission_sound;
-			obj10[RuntimeServices.NormalizeArrayIndex(obj10, num)] = array[9];
-			string[] obj11 = main_mission_text;
-			obj11[RuntimeServices.NormalizeArrayIndex(obj11, num)] = array[10];
+			main_mission_mquote[RuntimeServices.NormalizeArrayIndex(main_mission_mquote, nr)] = UnityBuiltins.parseInt(felder[1]);
+			sp1[RuntimeServices.NormalizeArrayIndex(sp1, nr)] = UnityBuiltins.parseInt(felder[2]);
+			sp2[RuntimeServices.NormalizeArrayIndex(sp2, nr)] = UnityBuiltins.parseInt(felder[3]);
+			sp3[RuntimeServices.NormalizeArrayIndex(sp3, nr)] = UnityBuiltins.parseInt(felder[4]);
+			sp4[RuntimeServices.NormalizeArrayIndex(sp4, nr)] = UnityBuiltins.parseInt(felder[5]);
+			main_mission_datei[RuntimeServices.NormalizeArrayIndex(main_mission_datei, nr)] = felder[6];
+			main_mission_skybox[RuntimeServices.NormalizeArrayIndex(main_mission_skybox, nr)] = felder[7];
+			main_mission_horizont[RuntimeServices.NormalizeArrayIndex(main_mission_horizont, nr)] = felder[8];
+			main_mission_sound[RuntimeServices.NormalizeArrayIndex(main_mission_sound, nr)] = felder[9];
+			main_mission_text[RuntimeServices.NormalizeArrayIndex(main_mission_text, nr)] = felder[10];
 		}
 		// This runs after the German defaults are stored, so localized names and briefings
 		// overwrite them; missions with no line in the language file keep the German text.
-		missionData.SetLanguageInfo();
+		SetLanguageInfo();
 	}
 
 	/// <summary>
@@ -260,42 +248,40 @@ public class MissionData : MonoBehaviour
 	/// </summary>
 	public void SetLanguageInfo()
 	{
-		string @string = PlayerPrefs.GetString("language");
+		string sprache = PlayerPrefs.GetString("language");
 		// An unset preference reads back as empty, and English is used then; any other value must
 		// match an existing resource folder.
-		if (@string == string.Empty)
+		if (sprache == string.Empty)
 		{
-			@string = "englisch";
+			sprache = "englisch";
 			Debug.Log("Sprache nicht gefunden ... englisch als Standard");
 		}
-		string path = RuntimeServices.op_Addition("_", @string);
+		string path = RuntimeServices.op_Addition("_", sprache);
 		path = RuntimeServices.op_Addition(path, "/mission_data");
 		// If no resource exists at that path, Load returns null and reading .text fails, so every
 		// selectable language needs this file.
 		TextAsset textAsset = (TextAsset)UnityEngine.Resources.Load(path);
 		// The split is on '\n' only, so with CRLF line endings each briefing keeps a trailing
 		// '\r'.
-		string[] array = textAsset.text.Split('\n');
-		for (int i = 0; i < array.Length; i = checked(i + 1))
+		string[] zeilen = textAsset.text.Split('\n');
+		for (int i = 0; i < zeilen.Length; i = i + 1)
 		{
 			// Lines of three characters or fewer are skipped, which passes over blank lines and
 			// stray carriage returns at the end of the file.
-			if (!(array[RuntimeServices.NormalizeArrayIndex(array, i)].Length > 3))
+			if (!(zeilen[RuntimeServices.NormalizeArrayIndex(zeilen, i)].Length > 3))
 			{
 				continue;
 			}
-			string[] array2 = array[RuntimeServices.NormalizeArrayIndex(array, i)].Split(';');
-			int num = UnityBuiltins.parseInt(array2[0]);
+			string[] felder = zeilen[RuntimeServices.NormalizeArrayIndex(zeilen, i)].Split(';');
+			int nr = UnityBuiltins.parseInt(felder[0]);
 			// Numbers above the mission count are ignored. Zero writes into the unused slot 0; a
 			// negative number is not excluded here.
-			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", num, mission_anzahl)))
+			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", nr, mission_anzahl)))
 			{
-				string[] obj = main_mission_name;
 				// Fields past the third are dropped, so a localized briefing with a semicolon is
 				// cut short.
-				obj[RuntimeServices.NormalizeArrayIndex(obj, num)] = array2[1];
-				string[] obj2 = main_mission_text;
-				obj2[RuntimeServices.NormalizeArrayIndex(obj2, num)] = array2[2];
+				main_mission_name[RuntimeServices.NormalizeArrayIndex(main_mission_name, nr)] = felder[1];
+				main_mission_text[RuntimeServices.NormalizeArrayIndex(main_mission_text, nr)] = felder[2];
 			}
 		}
 	}
