@@ -38,12 +38,11 @@ public class ScreenshotScript : MonoBehaviour
 
 	public void Update()
 	{
-		ScreenshotScript screenshotScript = this;
 		if (Input.GetKeyDown("x"))
 		{
 			// The capture runs as a coroutine because the crosshair must be hidden for a while
 			// before and after the shot.
-			StartCoroutine_Auto(screenshotScript.Init_Screenshot());
+			StartCoroutine_Auto(Init_Screenshot());
 		}
 		if (Input.GetKey("left ctrl") && Input.GetKeyDown("v"))
 		{
@@ -60,7 +59,7 @@ public class ScreenshotScript : MonoBehaviour
 		// frame is actually saved.
 		if (video_rec)
 		{
-			screenshotScript.video_recording();
+			video_recording();
 		}
 	}
 
@@ -71,29 +70,29 @@ public class ScreenshotScript : MonoBehaviour
 
 	public void Make_Screenshot()
 	{
-		int num = 1;
-		bool flag = false;
-		string text=default(string), path=default(string);
+		int nr = 1;
+		bool frei = false;
+		string nummer = null, path = null;
 		// Probes screen0001.png, screen0002.png and so on until one cannot be opened, so existing
 		// shots are never overwritten. A file that exists but cannot be read is also treated as
 		// free and gets overwritten.
-		while (!flag)
+		while (!frei)
 		{
 			// "d4" pads to four digits, for example 7 becomes "0007"; numbers above 9999 simply
 			// get longer.
-			text = num.ToString("d4");
-			path = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("save/", "screen"), text), ".png");
+			nummer = nr.ToString("d4");
+			path = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("save/", "screen"), nummer), ".png");
 			try
 			{
-				if (!flag)
+				if (!frei)
 				{
 					new StreamReader(path).Close();
-					num = checked(num + 1);
+					nr = nr + 1;
 				}
 			}
 			catch (Exception)
 			{
-				flag = true;
+				frei = true;
 			}
 		}
 		Debug.Log(RuntimeServices.op_Addition("Make Screenshot() ", path));
@@ -107,7 +106,7 @@ public class ScreenshotScript : MonoBehaviour
 			// The frame number rises before its first use, so the first saved frame is
 			// video0002.png. The counter is never reset, so a new recording continues numbering
 			// and overwrites nothing already written in this session.
-			video_frame = checked(video_frame + 1);
+			video_frame = video_frame + 1;
 			string path = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("video/", "video"), video_frame.ToString("d4")), ".png");
 			Application.CaptureScreenshot(path);
 			// A gap of 0.0667 seconds allows about 15 frames per second at most; at lower frame
@@ -153,7 +152,7 @@ public class ScreenshotScript : MonoBehaviour
 			/// </summary>
 			public override bool MoveNext()
 			{
-				bool result = default(bool);
+				bool result = false;
 				switch (_state)
 				{
 				default:
