@@ -328,11 +328,11 @@ public class SetupScript : UnityEngine.MonoBehaviour
 
 	public bool MausRect(UnityEngine.Rect r)
 	{
-		float num = UnityEngine.Input.mousePosition.x;
+		float x = UnityEngine.Input.mousePosition.x;
 		// Input.mousePosition counts y from the bottom, while GUI rectangles count from the top.
 		// With a screen height of 600, a mouse y of 100 becomes 500.
-		float num2 = UnityEngine.Mathf.Abs(UnityEngine.Input.mousePosition.y - (float)UnityEngine.Screen.height);
-		if (num > r.x && num < r.x + r.width && num2 > r.y && num2 < r.y + r.height) {
+		float y = UnityEngine.Mathf.Abs(UnityEngine.Input.mousePosition.y - UnityEngine.Screen.height);
+		if (x > r.x && x < r.x + r.width && y > r.y && y < r.y + r.height) {
 			return true;
 		}
 		return false;

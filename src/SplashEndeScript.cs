@@ -52,9 +52,9 @@ public class SplashEndeScript : UnityEngine.MonoBehaviour
 	
 	public bool MausRect(UnityEngine.Rect r)
 	{
-		float num = UnityEngine.Input.mousePosition.x;
-		float num2 = UnityEngine.Mathf.Abs(UnityEngine.Input.mousePosition.y - (float)UnityEngine.Screen.height);
-		if (num > r.x && num < r.x + r.width && num2 > r.y && num2 < r.y + r.height) {
+		float x = UnityEngine.Input.mousePosition.x;
+		float y = UnityEngine.Mathf.Abs(UnityEngine.Input.mousePosition.y - UnityEngine.Screen.height);
+		if (x > r.x && x < r.x + r.width && y > r.y && y < r.y + r.height) {
 			return true;
 		}
 		return false;
