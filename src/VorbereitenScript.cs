@@ -36,12 +36,10 @@ public class VorbereitenScript : MonoBehaviour
 			{
 				// Only the start of the name is compared, so "Box" and "Cyl" match any name
 				// starting that way; a shorter name matches neither.
-				object right = "Box";
-				object left = RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "StartsWith", new object[]
+				if (RuntimeServices.ToBool(RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "StartsWith", new object[]
 				{
-					right
-				});
-				if (RuntimeServices.ToBool(left) || RuntimeServices.ToBool(RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "StartsWith", new object[]
+					"Box"
+				})) || RuntimeServices.ToBool(RuntimeServices.Invoke(RuntimeServices.GetProperty(child, "name"), "StartsWith", new object[]
 				{
 					"Cyl"
 				})))
@@ -57,12 +55,11 @@ public class VorbereitenScript : MonoBehaviour
 						typeof(BoxCollider)
 					}, typeof(MonoBehaviour));
 					UnityRuntimeServices.Update(children, child);
-					PhysicMaterial stoneMaterial = physicMaterial;
 					object childObject = RuntimeServices.GetProperty(child, "gameObject");
 					object childCollider = RuntimeServices.GetProperty(childObject, "collider");
 					// The collider fetched here is the one just added, so the material lands on
 					// the new collider.
-					RuntimeServices.SetProperty(childCollider, "material", stoneMaterial);
+					RuntimeServices.SetProperty(childCollider, "material", physicMaterial);
 					UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
 					{
 						new UnityRuntimeServices.MemberValueTypeChange(childObject, "collider", childCollider),
