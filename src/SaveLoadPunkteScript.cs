@@ -52,10 +52,10 @@ public class SaveLoadPunkteScript : MonoBehaviour
 		for (i = 1; i <= count; i++)
 		{
 			// Pieces are kept by reference, so pieces that share a name stay apart.
-			GameObject gameObject = save_obj[i];
-			if (gameObject != null)
+			GameObject teil = save_obj[i];
+			if (teil != null)
 			{
-				float distance = Vector3.Distance(gameObject.transform.position, save_pos[RuntimeServices.NormalizeArrayIndex(save_pos, i)]);
+				float distance = Vector3.Distance(teil.transform.position, save_pos[RuntimeServices.NormalizeArrayIndex(save_pos, i)]);
 				if (distance > 1f)
 				{
 					moved++;
@@ -64,7 +64,7 @@ public class SaveLoadPunkteScript : MonoBehaviour
 		}
 		// Integer division truncates, e.g. 37 moved of 120 gives 3700 / 120 = 30%. A count of zero
 		// throws here.
-		int percent = checked(moved * 100) / count;
+		int percent = moved * 100 / count;
 		Debug.Log("Bewegte Teile " + moved + " von " + count + " = " + percent + "%");
 	}
 
@@ -72,20 +72,20 @@ public class SaveLoadPunkteScript : MonoBehaviour
 	{
 		for (int i = 1; i <= count; i++)
 		{
-			GameObject gameObject = save_obj[i];
-			if (gameObject != null)
+			GameObject teil = save_obj[i];
+			if (teil != null)
 			{
 				// Reset re-enables the collider and renderer, where the piece has them, along with
 				// restoring the saved pose.
-				if (gameObject.collider != null)
+				if (teil.collider != null)
 				{
-					RuntimeServices.SetProperty(gameObject.collider, "enabled", true);
+					RuntimeServices.SetProperty(teil.collider, "enabled", true);
 				}
-				gameObject.transform.position = save_pos[RuntimeServices.NormalizeArrayIndex(save_pos, i)];
-				gameObject.transform.rotation = save_rot[RuntimeServices.NormalizeArrayIndex(save_rot, i)];
-				if (gameObject.renderer != null)
+				teil.transform.position = save_pos[RuntimeServices.NormalizeArrayIndex(save_pos, i)];
+				teil.transform.rotation = save_rot[RuntimeServices.NormalizeArrayIndex(save_rot, i)];
+				if (teil.renderer != null)
 				{
-					gameObject.renderer.enabled = true;
+					teil.renderer.enabled = true;
 				}
 			}
 		}
