@@ -12,8 +12,8 @@ public class DOFGui : MonoBehaviour
 	{
 		DepthOfFieldEffect depthOfFieldEffect = (DepthOfFieldEffect)GetComponent(typeof(DepthOfFieldEffect));
 		GUILayout.BeginArea(new Rect(5f, 5f, 250f, 80f), GUI.skin.window);
-		GUILayout.Label("Focal distance (1/2 to change): " + Convert.ToString(depthOfFieldEffect.focalDistance.ToString("f1")));
-		GUILayout.Label("Focal range (3/4 to change): " + Convert.ToString(depthOfFieldEffect.focalRange.ToString("f1")));
+		GUILayout.Label("Focal distance (1/2 to change): " + depthOfFieldEffect.focalDistance.ToString("f1"));
+		GUILayout.Label("Focal range (3/4 to change): " + depthOfFieldEffect.focalRange.ToString("f1"));
 		GUILayout.EndArea();
 	}
 
