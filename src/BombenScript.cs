@@ -48,7 +48,7 @@ public class BombenScript : MonoBehaviour
 		}
 		Vector3 position = base.transform.position;
 		// The sphere radius is the type's range, so stronger bombs reach more parts.
-		Collider[] hits = Physics.OverlapSphere(position, (float)range);
+		Collider[] hits = Physics.OverlapSphere(position, range);
 		int index = 0;
 		for (int i = hits.Length; i > 0; i = i - 1)
 		{
@@ -97,7 +97,7 @@ public class BombenScript : MonoBehaviour
 				}
 				else if (object.Equals(material, "stahl") || object.Equals(material, "holz"))
 				{
-					hits[index].gameObject.gameObject.rigidbody.AddForce(new Vector3(500f, 50f, 500f));
+					hits[index].gameObject.rigidbody.AddForce(new Vector3(500f, 50f, 500f));
 					UnityRuntimeServices.Invoke(scriptZuender, "Make_Truemmer", new object[]
 					{
 						hits[index].gameObject,
@@ -114,7 +114,7 @@ public class BombenScript : MonoBehaviour
 					{
 						hits[index]
 					}, typeof(MonoBehaviour));
-					hits[index].gameObject.gameObject.renderer.material.shader = this.alpha_shader;
+					hits[index].gameObject.renderer.material.shader = this.alpha_shader;
 					hits[index].gameObject.renderer.material.color = new Color(0.7f, 0.7f, 0.7f, 1f);
 					Texture betonTex = (Texture)Resources.Load("tex/beton_splitter");
 					hits[index].gameObject.renderer.material.SetTexture("_MainTex", betonTex);
@@ -136,7 +136,7 @@ public class BombenScript : MonoBehaviour
 				}
 				RuntimeServices.SetProperty(hits[index].gameObject.GetComponent("ExplosionScript"), "isTruemmer", true);
 				float distance = Vector3.Distance(base.transform.position, hits[index].transform.position);
-				if (Mathf.Abs(distance) < (float)range)
+				if (Mathf.Abs(distance) < range)
 				{
 					Debug.Log("Destroy: " + hits[index].name);
 					if (object.Equals(material, "beton"))
