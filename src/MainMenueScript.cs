@@ -187,12 +187,12 @@ public class MainMenueScript : MonoBehaviour
 	{
 		String sel_btn = String.Empty;
 		
-		int cube_size = (int)100;
+		int cube_size = 100;
 		
 		// Six 100-pixel icons are centred along the bottom edge; this layout must match
 		// GUI_MainMenue or clicks land on the wrong icon.
-		int xPos = (int)(Screen.width-6*cube_size)/2;
-		int yPos = (int)(Screen.height-cube_size);
+		int xPos = (Screen.width-6*cube_size)/2;
+		int yPos = Screen.height-cube_size;
 		
 		// Welches Icon ist unter der maus?
 		for (int i=0; i<=5; i++)
@@ -266,19 +266,19 @@ public class MainMenueScript : MonoBehaviour
 		// Logo
 		int bmpWidth = 1024;
 		if (Screen.width < 1024)
-			bmpWidth = (int)Screen.width;
+			bmpWidth = Screen.width;
 
-		int xPos = (int)(Screen.width - bmpWidth) / 2;
-		int yPos = (int)10;
+		int xPos = (Screen.width - bmpWidth) / 2;
+		int yPos = 10;
 		
 		GUI.Label(new Rect(xPos,yPos, bmpWidth, bmpWidth / 4), bmpLogo);
 
 		// ---------------------------
 		// Icons
-		int cube_size = (int)100;
+		int cube_size = 100;
 		
-		xPos = (int)(Screen.width-6*cube_size)/2;
-		yPos = (int)(Screen.height-cube_size);
+		xPos = (Screen.width-6*cube_size)/2;
+		yPos = Screen.height-cube_size;
 		
 		for (int i=0; i<=5; i++)
 			if (bmpIcon[i] != null)
@@ -422,7 +422,7 @@ public class MainMenueScript : MonoBehaviour
 	
 		// Page count rounds up: 23 highlights give 23/10 = 2 plus one for the remainder 3, so 3
 		// pages; zero highlights still give one empty page, so paging stays on page 1.
-		seiteMissionMax = (int)(mission_count / 10);
+		seiteMissionMax = mission_count / 10;
 		if (mission_count % 10 > 0 || mission_count == 0)
 			seiteMissionMax = seiteMissionMax + 1;
 	
@@ -760,11 +760,11 @@ Debug.Log("seiteMissionMax: " + seiteMissionMax);
 		
 		int bmpWidth = 800;
 		if (Screen.width < 1024)
-			bmpWidth = (int)Screen.width;
+			bmpWidth = Screen.width;
 		// The page is kept square and no taller than the screen: on a 1280x720 display the width
 		// 800 is capped to 720.
 		if (bmpWidth > Screen.height)
-			bmpWidth = (int)Screen.height;
+			bmpWidth = Screen.height;
 
 		int width = (Screen.width - bmpWidth) / 2;
 		int height = (Screen.height - bmpWidth) / 2;
@@ -776,12 +776,12 @@ Debug.Log("seiteMissionMax: " + seiteMissionMax);
 	{
 		int bmpWidth = 800;
 		if (Screen.width < 1024)
-			bmpWidth = (int)Screen.width;
+			bmpWidth = Screen.width;
 		if (bmpWidth > Screen.height)
-			bmpWidth = (int)Screen.height;
+			bmpWidth = Screen.height;
 
-		int xpos = (int)(Screen.width / 2);
-		int ypos = (int)(Screen.height - 50);
+		int xpos = Screen.width / 2;
+		int ypos = Screen.height - 50;
 		
 		if (seiteBeruf > 1)
 			if (GUI.Button(new Rect(5,bmpWidth-30, 100, 20), "<<"))
