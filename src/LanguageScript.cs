@@ -125,21 +125,21 @@ public string GetConfig(string wo, string was) {
 
 		string erg = string.Empty;
 		
-		string bla = sr.ReadLine();
+		string zeile = sr.ReadLine();
 		
 		// Stops at the first line whose key matches and has a non-empty value; a later duplicate
 		// key is ignored.
-		while ((bla != null)&&(erg == string.Empty))
+		while ((zeile != null)&&(erg == string.Empty))
 			{
 			string[] SFen;  
-		  SFen = bla.Split(";"[0]); 	
+		  SFen = zeile.Split(";"[0]); 	
 
 			if (SFen[0] == was) 
 				{
 				erg = SFen[1];
 				}
 							
-			bla = sr.ReadLine();			
+			zeile = sr.ReadLine();			
 			}
   		
   		
