@@ -395,8 +395,8 @@ private dynamic scriptLang;
   		{
 	  		// Index 0 of zuendkreis_delay is never used. Circuits are numbered from 1.
 	  		yield return new WaitForSeconds(zuendkreis_delay[i]);
-	  		int count = 0;
-	  		int count2 = 0;
+	  		int anz_gezuendet = 0;
+	  		int anz_klang = 0;
     
 	  		// Suche ausgewaehlten Zuendkreis
 	    	int i2 = 1;
@@ -412,14 +412,14 @@ private dynamic scriptLang;
     					var s_typ = ((dynamic)ladung.GetComponent("BombenScript")).typ;
     					// Only the first three charges of a circuit play a sound, which keeps one
     					// circuit from stacking many clips at once.
-    					if (count2 < 3) Klang("bombe" + s_typ, ladung.transform.position, true, true);
+    					if (anz_klang < 3) Klang("bombe" + s_typ, ladung.transform.position, true, true);
 
-						count2 += 1;
+						anz_klang += 1;
 						Make_Staub(ladung, 1);
                         // The charge loses its collider once it has fired, so it no longer blocks
                         // falling parts.
                         Destroy(ladung.collider);
-    					count += 1;
+    					anz_gezuendet += 1;
     				}
                 }
 		    	i2++;
@@ -427,7 +427,7 @@ private dynamic scriptLang;
 	    	
 	    	// The blur shows for 0.5 s after each circuit that actually fired something. Empty
 	    	// circuits do not trigger it.
-	    	if (count > 0)
+	    	if (anz_gezuendet > 0)
             {
                 funcBlur.enabled = true;
             
@@ -506,7 +506,7 @@ private dynamic scriptLang;
 			Component[] c;
 			// The joints from the last run are removed before the parts are moved back, since
 			// Make_Joints builds them anew.
-			c = save_obj[i].gameObject.GetComponents(typeof(FixedJoint));
+			c = save_obj[i].GetComponents(typeof(FixedJoint));
 			foreach (Component t in c) Destroy(t);
 
 		    // Reset puts every part back: kinematic, collider restored (except joint markers),
@@ -564,8 +564,8 @@ private dynamic scriptLang;
 		for(int i = 1; i <= 4; i++) used_sprengstoff[i] = count_sprengstoff[i];
 		for(int i = 1; i <= anzahl_ladung; i++)
         {
-            GameObject anz = GameObject.Find("sprengstoff" + i);
-            if (anz != null) Destroy(anz);
+            GameObject ladung = GameObject.Find("sprengstoff" + i);
+            if (ladung != null) Destroy(ladung);
         }
 		anzahl_ladung = 0;
 	}
@@ -734,7 +734,7 @@ private dynamic scriptLang;
         // Skaliere Partikelwolke je nach Groesse des Objektes
         partikel.GetComponent(typeof(ParticleEmitter)).minEmission = 3;
         partikel.GetComponent(typeof(ParticleEmitter)).maxEmission = 3;
-        partikel.GetComponent(typeof(ParticleRenderer)).maxParticleSize = (float)0.5;
+        partikel.GetComponent(typeof(ParticleRenderer)).maxParticleSize = 0.5f;
 
   		last_staubwolke_klein = Time.time;
         partikel.GetComponent(typeof(ParticleEmitter)).emit = true;
@@ -761,9 +761,8 @@ private dynamic scriptLang;
     /// auf die Partikel ab.
     /// </summary>
 
-    public void Setze_Staubwolke(dynamic obj, dynamic sz)
+    public void Setze_Staubwolke(dynamic src, dynamic sz)
     {
-    	var src = obj;
 		float r = 1;
 		float g = 0;
 		float b = 0;
@@ -773,7 +772,7 @@ private dynamic scriptLang;
 		var texformat = src.renderer.material.mainTexture.format;
 		if (texformat == TextureFormat.ARGB32 || texformat == TextureFormat.RGB24)
 		{
-			dynamic c = (Color)src.renderer.material.mainTexture.GetPixel(1,1);
+			Color c = src.renderer.material.mainTexture.GetPixel(1,1);
 			r = c.r;
 			g = c.g;
 			b = c.b;
@@ -841,17 +840,17 @@ private dynamic scriptLang;
     	if (gezuendet == false) return;
     	if (Time.time > timer_count_staubwolken)
     	{
-    		int count = 0;
+    		int anz = 0;
     		// Counts only up to the previous count, so clouds numbered higher are never counted
     		// here.
     		for(int i = 1; i <= anz_staubwolken; i++)
     		{
     			GameObject obj = GameObject.Find("swolke_" + i);
-    			if (obj) count += 1;
+    			if (obj) anz += 1;
     		}
     		
-    		anz_real_staubwolken = count;
-    		anz_staubwolken = count;
+    		anz_real_staubwolken = anz;
+    		anz_staubwolken = anz;
     		timer_count_staubwolken = Time.time + 0.5f;
     	}
     }
@@ -895,7 +894,6 @@ private dynamic scriptLang;
 			int rotY = 0;
 
             dynamic mesh = obj.GetComponent(typeof(MeshFilter)).mesh;
-            Bounds mesh_bounds = mesh.bounds;
 
             // verkleinern, so dass Einzelteile nciht mehr in einander ragen
             float xSize = mesh.bounds.size.x / 4;
@@ -939,10 +937,10 @@ private dynamic scriptLang;
 				drehung.eulerAngles = winkel;
 				obj.transform.rotation = drehung;
 				
-				trueMat.bouncyness = (float)0.0;
+				trueMat.bouncyness = 0.0f;
 				
 				// Rubble is always placed at height 0, under the part's x and z.
-				Stein = Instantiate(truemmer, new Vector3((float)xPos, (float)yPos, (float)zPos), obj.transform.rotation);
+				Stein = Instantiate(truemmer, new Vector3((float)xPos, yPos, (float)zPos), obj.transform.rotation);
 				Stein.transform.localScale = new Vector3(xSize, ySize, zSize);
 				Stein.renderer.material.shader = diffuse_shader;
                 Stein.renderer.material.mainTexture = truemmer_tex;
@@ -995,7 +993,6 @@ private dynamic scriptLang;
     public void Make_TruemmerBalken(dynamic obj)
     {
         dynamic mesh = obj.GetComponent(typeof(MeshFilter)).mesh;
-        Bounds mesh_bounds = mesh.bounds;
 
         // verkleinern, so dass Einzelteile nciht mehr in einander ragen
         float sx = mesh.bounds.size.x / 2;
@@ -1035,13 +1032,12 @@ private dynamic scriptLang;
 
     public void Remove_Truemmer()
     {
-		bool ok = false;
 		for(int i = 1; i <= truemmer_teile; i++)
 		{
 			GameObject tobj = GameObject.Find("truemmer" + i);
 			if (tobj != null)
 			{
-				Destroy(tobj.gameObject);
+				Destroy(tobj);
 				Debug.Log("destroy: " + tobj.name);
 			}
 		}
@@ -1272,13 +1268,13 @@ private dynamic scriptLang;
     /// Deaktivieren aller Objekte.
     /// </summary>
 
-	public void Make_Kinematic(dynamic @bool)
+	public void Make_Kinematic(dynamic zustand)
 	{
 		for(int i = 1; i <= count; i++)
 		{
             if (save_obj[i].rigidbody != null)
             {
-                save_obj[i].rigidbody.isKinematic = (bool)@bool;
+                save_obj[i].rigidbody.isKinematic = (bool)zustand;
                 // A "*" anywhere in the name keeps the part kinematic whatever is requested, so it
                 // never falls.
                 if (save_obj[i].name.IndexOf("*") > -1)
@@ -1306,12 +1302,12 @@ private dynamic scriptLang;
         PhysicMaterial holz_mat = new PhysicMaterial("Holz Material");
         holz_mat.dynamicFriction = 0.45f;
         holz_mat.staticFriction = 0.45f;
-        holz_mat.bouncyness = (float)0;
+        holz_mat.bouncyness = 0f;
 
         PhysicMaterial stahl_mat = new PhysicMaterial("Stahl Material");
         stahl_mat.dynamicFriction = 0.25f;
         stahl_mat.staticFriction = 0.25f;
-        stahl_mat.bouncyness = (float)0;
+        stahl_mat.bouncyness = 0f;
         
         if (save_mat[obj_nr] == "beton") save_obj[obj_nr].collider.material = beton_mat;
         if (save_mat[obj_nr] == "holz") save_obj[obj_nr].collider.material = holz_mat;
@@ -1322,7 +1318,7 @@ private dynamic scriptLang;
     // $MAKE_PHYSICS()
 
     /// <summary>
-    /// Physics的セット
+    /// Physik setzen.
     /// </summary>
 
     public void Make_Physics(dynamic rigid, dynamic coll)
@@ -1337,12 +1333,12 @@ private dynamic scriptLang;
         PhysicMaterial holz_mat = new PhysicMaterial("Stone Material");
         holz_mat.dynamicFriction = 0.45f;
         holz_mat.staticFriction = 0.45f;
-        holz_mat.bouncyness = (float)0;
+        holz_mat.bouncyness = 0f;
 
         PhysicMaterial stahl_mat = new PhysicMaterial("Stahl Material");
         stahl_mat.dynamicFriction = 0.25f;
         stahl_mat.staticFriction = 0.25f;
-        stahl_mat.bouncyness = (float)0;
+        stahl_mat.bouncyness = 0f;
         
         for(int i = 1; i <= count; i++)
         {
@@ -1409,9 +1405,9 @@ private dynamic scriptLang;
             GameObject so = GameObject.Find("sperre" + i);
             if (so != null)
             {
-                so.gameObject.AddComponent(typeof(Rigidbody));
-                so.gameObject.AddComponent(typeof(BoxCollider));
-                BoxCollider box = (BoxCollider)so.gameObject.collider;
+                so.AddComponent(typeof(Rigidbody));
+                so.AddComponent(typeof(BoxCollider));
+                BoxCollider box = (BoxCollider)so.collider;
                 Vector3 groesse = box.size;
                 // The collider is 50 units high and centered at 25, so it reaches from the
                 // object's base up to 50.
@@ -1420,7 +1416,7 @@ private dynamic scriptLang;
                 Vector3 mitte = box.center;
                 mitte.y = 25;
                 box.center = mitte;
-                so.gameObject.rigidbody.isKinematic = true;
+                so.rigidbody.isKinematic = true;
             }
         }
     }
@@ -1450,11 +1446,8 @@ private dynamic scriptLang;
          		son.gameObject.AddComponent(typeof(Rigidbody));
          		son.gameObject.AddComponent(typeof(BoxCollider));
 				
-				bool bOption = false;
-				son.gameObject.rigidbody.useGravity = bOption;
-
-				bOption = true;
-				son.gameObject.rigidbody.isKinematic = bOption;
+				son.gameObject.rigidbody.useGravity = false;
+				son.gameObject.rigidbody.isKinematic = true;
 			}
 			
 			Setze_Collider(son);
@@ -1523,7 +1516,6 @@ private dynamic scriptLang;
 		    // Grauton
         float y = 0.5f;
         RenderSettings.ambientLight = new Color(y, y, y);
-        GameObject sunlight = GameObject.Find("Point light");
     }
 
     // ************************************************
@@ -1541,11 +1533,8 @@ private dynamic scriptLang;
 			boden.AddComponent(typeof(Rigidbody));
 			boden.AddComponent(typeof(BoxCollider));
 			
-			bool bOption = false;
-			boden.rigidbody.useGravity = bOption;
-			
-			bOption = true;
-			boden.rigidbody.isKinematic = bOption;
+			boden.rigidbody.useGravity = false;
+			boden.rigidbody.isKinematic = true;
         }
         else Debug.Log("Konnte Boden nicht finden!");
     }
@@ -1590,12 +1579,12 @@ private dynamic scriptLang;
 		}
 		else Debug.Log("Skybox Objekt Main Camera nicht gefunden!!!!");
 
-        GameObject.Find("Main Camera").camera.farClipPlane = (float)10000;
+        GameObject.Find("Main Camera").camera.farClipPlane = 10000;
 
         // Horizont
         Debug.Log("Make Horizont: " + mission_horizont);
-		dynamic temp = Resources.Load("horizont/" + mission_horizont + "/1");
-		if (temp == null) return;
+		dynamic bmpCheck = Resources.Load("horizont/" + mission_horizont + "/1");
+		if (bmpCheck == null) return;
         GameObject horizont = (GameObject)Resources.Load("horizont/hrz");
         dynamic obj = Instantiate(horizont, new Vector3(0, 0, 0), Quaternion.identity);
         obj.name = "horizont";
