@@ -103,9 +103,9 @@ public class DialogScript : UnityEngine.MonoBehaviour
         UnityEngine.Debug.Log("**************************************************************");
         UnityEngine.Debug.Log("**************************************************************");
 
-        scriptZuender = (this as UnityEngine.Component).GetComponent("ZuenderScript");
-        scriptHighscore = (this as UnityEngine.Component).GetComponent("HiscoreScript");
-        scriptScreenshot = (this as UnityEngine.Component).GetComponent("ScreenshotScript");
+        scriptZuender = GetComponent("ZuenderScript");
+        scriptHighscore = GetComponent("HiscoreScript");
+        scriptScreenshot = GetComponent("ScreenshotScript");
     }
 
     public void Start()
@@ -203,7 +203,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
             int eBreite = 400;
             int eX = (UnityEngine.Screen.width - eBreite) / 2;
             int eY = UnityEngine.Screen.height - 30;
-            UnityEngine.GUI.Button(new UnityEngine.Rect(eX, eY, 400, 20), scriptLang._LANG("lang_press_tab_menu"));
+            UnityEngine.GUI.Button(new UnityEngine.Rect(eX, eY, eBreite, 20), scriptLang._LANG("lang_press_tab_menu"));
         }
 
         // Only one dialog is drawn per frame, in this priority order. The notice window outranks
@@ -700,7 +700,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
         // The last-position button is placed one step below the last portal button. yStart is
         // added a second time, so the gap before it is larger.
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, checked(yStart + btnY), btnBreite, btnHoehe), scriptLang._LANG("lang_last_position"))) Letzte_Position();
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, yStart + btnY, btnBreite, btnHoehe), scriptLang._LANG("lang_last_position"))) Letzte_Position();
 
         if (UnityEngine.GUI.Button(new UnityEngine.Rect(50, 320, 100, 20), scriptLang._LANG("lang_cancel"))) winPortale = false;
 
@@ -899,26 +899,26 @@ public class DialogScript : UnityEngine.MonoBehaviour
     {
         UnityEngine.GUI.skin = customSkin;
 
-        int eWidth;
         int eBreite;
+        int eHoehe;
 
         // Notice 90, the result screen, needs a larger window than the plain OK messages. The same
         // sizes are repeated in eventHinweis, so both must change together.
         if (hinweis_nr == 90)
         {
-            eWidth = 400;
-            eBreite = 300;
+            eBreite = 400;
+            eHoehe = 300;
         }
         else
         {
-            eWidth = 300;
-            eBreite = 200;
+            eBreite = 300;
+            eHoehe = 200;
         }
 
-        int eX = (UnityEngine.Screen.width - eWidth) / 2;
-        int eY = (UnityEngine.Screen.height - eBreite) / 2;
+        int eX = (UnityEngine.Screen.width - eBreite) / 2;
+        int eY = (UnityEngine.Screen.height - eHoehe) / 2;
 
-        UnityEngine.GUI.Window(23, new UnityEngine.Rect(eX, eY, eWidth, eBreite), id => eventHinweis(), "");
+        UnityEngine.GUI.Window(23, new UnityEngine.Rect(eX, eY, eBreite, eHoehe), id => eventHinweis(), "");
 
     }
 
@@ -1027,8 +1027,8 @@ public class DialogScript : UnityEngine.MonoBehaviour
                     hinweis_hsname = UnityEngine.GUI.TextField(new UnityEngine.Rect(10, 230, 100, 20), hinweis_hsname, 20);
 
                     UnityEngine.GUI.contentColor = UnityEngine.Color.white;
-                    lokal_eintrag = (bool)UnityEngine.GUI.Toggle(new UnityEngine.Rect(120, 230, 120, 20), lokal_eintrag, scriptLang._LANG("lang_local_highscore"));
-                    world_eintrag = (bool)UnityEngine.GUI.Toggle(new UnityEngine.Rect(240, 230, 200, 20), world_eintrag, scriptLang._LANG("lang_world_highscore"));
+                    lokal_eintrag = UnityEngine.GUI.Toggle(new UnityEngine.Rect(120, 230, 120, 20), lokal_eintrag, scriptLang._LANG("lang_local_highscore"));
+                    world_eintrag = UnityEngine.GUI.Toggle(new UnityEngine.Rect(240, 230, 200, 20), world_eintrag, scriptLang._LANG("lang_world_highscore"));
 
 
                 }
@@ -1043,25 +1043,25 @@ public class DialogScript : UnityEngine.MonoBehaviour
         UnityEngine.GUI.skin = customSkin;
         UnityEngine.GUI.contentColor = UnityEngine.Color.white;
 
-        int eWidth;
         int eBreite;
+        int eHoehe;
 
         if (hinweis_nr == 90)
         {
-            eWidth = 400;
-            eBreite = 300;
+            eBreite = 400;
+            eHoehe = 300;
         }
         else
         {
-            eWidth = 300;
-            eBreite = 200;
+            eBreite = 300;
+            eHoehe = 200;
         }
 
         UnityEngine.GUI.skin.label.alignment = UnityEngine.TextAnchor.MiddleCenter;
 
         if (hinweis_nr >= 1 && hinweis_nr <= 5)
         {
-            if (UnityEngine.GUI.Button(new UnityEngine.Rect((eWidth - 100) / 2, eBreite - 30, 100, 20), scriptLang._LANG("lang_ok")))
+            if (UnityEngine.GUI.Button(new UnityEngine.Rect((eBreite - 100) / 2, eHoehe - 30, 100, 20), scriptLang._LANG("lang_ok")))
             {
                 switch (hinweis_nr)
                 {
@@ -1081,7 +1081,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
             }
         }
 
-        if (hinweis_nr == 80 && UnityEngine.GUI.Button(new UnityEngine.Rect((eWidth - 100) / 2, eBreite - 30, 100, 20), scriptLang._LANG("lang_ok"))) hinweis_nr = 0;
+        if (hinweis_nr == 80 && UnityEngine.GUI.Button(new UnityEngine.Rect((eBreite - 100) / 2, eHoehe - 30, 100, 20), scriptLang._LANG("lang_ok"))) hinweis_nr = 0;
 
         if (hinweis_nr == 90)
         {
@@ -1091,7 +1091,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
                 {
 
                     // Endlos spielen...
-                    if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, eBreite - 30, 100, 20), scriptLang._LANG("lang_ok")))
+                    if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, eHoehe - 30, 100, 20), scriptLang._LANG("lang_ok")))
                     {
                         // Both buttons record career progress and store the highlight before
                         // moving on. The order matters, because Naechste_Mission loads a new
@@ -1102,7 +1102,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
                     }
 
-                    if (UnityEngine.GUI.Button(new UnityEngine.Rect(eWidth - 150, eBreite - 30, 140, 20), scriptLang._LANG("lang_next_mission")))
+                    if (UnityEngine.GUI.Button(new UnityEngine.Rect(eBreite - 150, eHoehe - 30, 140, 20), scriptLang._LANG("lang_next_mission")))
                     {
                         Update_Karriere();
                         Speicher_Highlight();
@@ -1112,7 +1112,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
                 }
                 else // erreichte_quote < mindest_quote
                 {
-                    if (UnityEngine.GUI.Button(new UnityEngine.Rect((eWidth - 100) / 2, eBreite - 30, 100, 20), scriptLang._LANG("lang_ok")))
+                    if (UnityEngine.GUI.Button(new UnityEngine.Rect((eBreite - 100) / 2, eHoehe - 30, 100, 20), scriptLang._LANG("lang_ok")))
                     {
                         Speicher_Highlight();
                         hinweis_nr = 0;
@@ -1122,7 +1122,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
             if (mission_modus == "hs_spiel")
             {
-                if (UnityEngine.GUI.Button(new UnityEngine.Rect((eWidth - 100) / 2, eBreite - 30, 100, 20), scriptLang._LANG("lang_ok")))
+                if (UnityEngine.GUI.Button(new UnityEngine.Rect((eBreite - 100) / 2, eHoehe - 30, 100, 20), scriptLang._LANG("lang_ok")))
                 {
                     // Nothing is entered if the score is zero or the name is empty. The local and
                     // online entries are independent, one per toggle.
@@ -1300,7 +1300,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
             checked
             {
 
-                int x = i * w;
+                int y = i * w;
 
                 f = 0.5f;
                 c = UnityEngine.GUI.color;
@@ -1316,9 +1316,9 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
                 if (scriptZuender.count_sprengstoff[i + 1] > 0)
                 {
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(xMax - w, x, w, w), bmpSprengstoff[i]);
+                    UnityEngine.GUI.Label(new UnityEngine.Rect(xMax - w, y, w, w), bmpSprengstoff[i]);
                     customSkin.customStyles[0].normal.textColor = UnityEngine.Color.white;
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(xMax - w, x + w - 50, w, 30), scriptZuender.used_sprengstoff[i + 1].ToString(), customSkin.customStyles[0]);
+                    UnityEngine.GUI.Label(new UnityEngine.Rect(xMax - w, y + w - 50, w, 30), scriptZuender.used_sprengstoff[i + 1].ToString(), customSkin.customStyles[0]);
                 }
 
             }
@@ -1392,9 +1392,9 @@ public class DialogScript : UnityEngine.MonoBehaviour
         {
             checked
             {
-                int x = i * w;
+                int y = i * w;
                 // Sprengstoff wählen
-                if (MausRect(new UnityEngine.Rect(xMax - w, x, w, w)) && scriptZuender.count_sprengstoff[i+1]>0) tmpAction = "sprengstoff" + (i + 1);
+                if (MausRect(new UnityEngine.Rect(xMax - w, y, w, w)) && scriptZuender.count_sprengstoff[i+1]>0) tmpAction = "sprengstoff" + (i + 1);
 
             }
         }
@@ -1615,11 +1615,11 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
         UnityEngine.GUI.skin = customSkin;
 
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, checked(300 - 50), 120, 40), scriptLang._LANG("lang_cancel"))) winMissionSpeichern = false;
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect(470, checked(300 - 50), 120, 40), scriptLang._LANG("lang_save")))
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(10, 300 - 50, 120, 40), scriptLang._LANG("lang_cancel"))) winMissionSpeichern = false;
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(470, 300 - 50, 120, 40), scriptLang._LANG("lang_save")))
         {
-            object aktLadeungen = scriptZuender.anzahl_ladung;
-            UnityEngine.Debug.Log("speichern ... anzahl_ladung: " + aktLadeungen);
+            object aktLadungen = scriptZuender.anzahl_ladung;
+            UnityEngine.Debug.Log("speichern ... anzahl_ladung: " + aktLadungen);
 
             string tmpDatei = "m" + mission_nr.ToString("d2") + "_" + mission_datei_eingabe.ToString() + ".txt";
             UnityEngine.Debug.Log("Speichern: " + tmpDatei);
@@ -1681,7 +1681,6 @@ public class DialogScript : UnityEngine.MonoBehaviour
         UnityEngine.Debug.Log("Seiten: " + seiteLadenMax);
 
         has_focus = true;
-        string eOutPut = System.String.Empty;
         winMissionLaden = true;
     }
 
@@ -1799,7 +1798,7 @@ public class DialogScript : UnityEngine.MonoBehaviour
 
                 UnityEngine.Debug.Log("kamera: " + child.name);
                 kamera[i] = child.gameObject;
-                child.transform.gameObject.renderer.enabled = false;
+                child.gameObject.renderer.enabled = false;
 
                 i++;
             }
