@@ -173,36 +173,35 @@ public class _DialogScript : MonoBehaviour
                 // 100/256 ≈ 0.39.
                 float skalX = (float)g/256;
                 float skalY = (float)g/256;
-                // Here y holds the horizontal offset and x the vertical one; Rect takes them in
-                // that order. Example: the Play region starts at (15, H-85) and is 66×31.
-                int y=(int)(video_x+40*skalX);
-                int x=(int)(video_y+40*skalY);
+                // Example: the Play region starts at (15, H-85) and is 66×31.
+                int x=(int)(video_x+40*skalX);
+                int y=(int)(video_y+40*skalY);
                 int width=(int)(170*skalX);
                 int height=(int)(80*skalY);
                 
-                if( MausRect( new Rect(y,x, width,height) ) ) Debug.Log("Play");
+                if( MausRect( new Rect(x,y, width,height) ) ) Debug.Log("Play");
                 
-                y=(int)(video_x+40*skalX);
-                x=(int)(video_y+140*skalY);
-                if( MausRect( new Rect(y,x, width,height) ) ) Debug.Log("stop");
+                x=(int)(video_x+40*skalX);
+                y=(int)(video_y+140*skalY);
+                if( MausRect( new Rect(x,y, width,height) ) ) Debug.Log("stop");
                 
-                y=(int)(video_x+302*skalX);
-                x=(int)(video_y+66*skalY);
+                x=(int)(video_x+302*skalX);
+                y=(int)(video_y+66*skalY);
                 width=(int)(87*skalX);
                 height=(int)(80*skalY);
-                if( MausRect( new Rect(y,x, width,height) ) ) Debug.Log("1");
+                if( MausRect( new Rect(x,y, width,height) ) ) Debug.Log("1");
                 
-                y=(int)(video_x+390*skalX);
-                x=(int)(video_y+68*skalY);
-                if( MausRect( new Rect(y,x, width,height) ) ) Debug.Log("2");
+                x=(int)(video_x+390*skalX);
+                y=(int)(video_y+68*skalY);
+                if( MausRect( new Rect(x,y, width,height) ) ) Debug.Log("2");
                 
-                y=(int)(video_x+303*skalX);
-                x=(int)(video_y+152*skalY);
-                if( MausRect( new Rect(y,x, width,height) ) ) Debug.Log("3");
+                x=(int)(video_x+303*skalX);
+                y=(int)(video_y+152*skalY);
+                if( MausRect( new Rect(x,y, width,height) ) ) Debug.Log("3");
                 
-                y=(int)(video_x+390*skalX);
-                x=(int)(video_y+152*skalY);
-                if( MausRect( new Rect(y,x, width,height) ) ) Debug.Log("S");
+                x=(int)(video_x+390*skalX);
+                y=(int)(video_y+152*skalY);
+                if( MausRect( new Rect(x,y, width,height) ) ) Debug.Log("S");
             }
         }
         
@@ -422,11 +421,11 @@ public class _DialogScript : MonoBehaviour
     public void  eventSprengstoff()
     {
         // Closes the window only when the choice actually changes, not on every repaint.
-        int temp = sel_sprengstoff;
+        int vorher = sel_sprengstoff;
         // SelectionGrid takes and returns the 0-based index among the four entries; sel_sprengstoff is 1-based.
         sel_sprengstoff = GUI.SelectionGrid (new Rect (4,10, eBreite-4*2,200), sel_sprengstoff-1 , sprengstoff_typ, 1)+1;
         // wenn aktiv-veraenderte Auswahl, dann Fenster schliessen
-        if(temp!=sel_sprengstoff ) winSprengstoff=false;
+        if(vorher!=sel_sprengstoff ) winSprengstoff=false;
     }
     // ------------------------------
     public void  eventGebaeude()
