@@ -265,7 +265,7 @@ public class MainMenueScript : MonoBehaviour
 		// ---------------------------
 		// Logo
 		int bmpWidth = 1024;
-		if (Screen.width < 1024)
+		if (Screen.width < bmpWidth)
 			bmpWidth = Screen.width;
 
 		int xPos = (Screen.width - bmpWidth) / 2;
