@@ -57,10 +57,10 @@ public void Awake()
 
 public void Get_ConfigSprache()
 {
-      TextAsset hinweise = (TextAsset) Resources.Load("_sprachwahl");
-      Debug.Log ("*** cfg_sprache: "+hinweise.text);
+      TextAsset sprachwahl = (TextAsset) Resources.Load("_sprachwahl");
+      Debug.Log ("*** cfg_sprache: "+sprachwahl.text);
       string[] SFen;  
-      SFen = hinweise.text.Split(";"[0]); 
+      SFen = sprachwahl.text.Split(";"[0]); 
 		
       if (SFen[0] == "multi")
       	{
